@@ -1,0 +1,7 @@
+namespace CalraNor.Common
+{
+    public interface ICloseInstance
+    {
+        void Close();
+    }
+}

@@ -1,0 +1,118 @@
+using CalraNor.Common.Utils;
+using System;
+
+namespace CalraNor.Views.Common.Constants
+{
+    /// <summary>
+    /// Each value code is its type code followed by Util.formatZero of an index at width 3. These
+    /// fields are static rather than const because they are built by a method call, so they cannot
+    /// be used as switch labels.
+    /// </summary>
+    public class TypeConstants
+    {
+       /// <summary>
+       /// 性别格类型
+       /// </summary>
+        public const string CONST_SEX = "1002";
+
+        /// <summary>
+        /// 状态类型
+        /// </summary>
+        public const string CONST_STATUS = "1003";
+
+        /// <summary>
+        /// 消息状态类型
+        /// </summary>
+        public const string CONST_MESSAGE_STATUS = "1004";
+
+        /// <summary>
+        /// 是否类型
+        /// </summary>
+        public const string CONST_IS_EDIT = "1005";
+
+        /// <summary>
+        /// 连接类型
+        /// </summary>
+        public const string CONST_LINK_TYPE = "1006";
+
+        /// <summary>
+        /// 角色状态类型
+        /// </summary>
+        public const string CONST_USER_STATUS = "1007";
+
+        /// <summary>
+        /// 持续连接状态类型
+        /// </summary>
+        public const string CONST_CONN_ALWAYS = "1008";
+
+        /// <summary>
+        /// 性别-男
+        /// </summary>
+        public static String CONST_VALUE_SEX_MAN = "1002" + Util.formatZero("0", 3);
+
+        /// <summary>
+        /// 性别-女
+        /// </summary>
+        public static String CONST_VALUE_SEX_WOMAN = "1002" + Util.formatZero("1", 3);
+
+        /// <summary>
+        /// 状态-无效
+        /// </summary>
+        public static String CONST_VALUE_STATUS_INVALID = "1003" + Util.formatZero("0", 3);
+
+        /// <summary>
+        /// 状态-有效
+        /// </summary>
+        public static String CONST_VALUE_STATUS_VALID = "1003" + Util.formatZero("1", 3);
+
+        /// <summary>
+        /// 消息状态-未读
+        /// </summary>
+        public static String CONST_VALUE_MESSAGE_STATUS_NOREAD = "1004" + Util.formatZero("0", 3);
+
+        /// <summary>
+        /// 消息状态-已读
+        /// </summary>
+        public static String CONST_VALUE_MESSAGE_STATUS_READ = "1004" + Util.formatZero("1", 3);
+
+        /// <summary>
+        /// 可编辑状态-否
+        /// </summary>
+        public static String CONST_VALUE_IS_EDIT_NO = "1005" + Util.formatZero("0", 3);
+
+        /// <summary>
+        /// 可编辑状态-是
+        /// </summary>
+        public static String CONST_VALUE_IS_EDIT_YES = "1005" + Util.formatZero("1", 3);
+
+        /// <summary>
+        /// 连接类型-客户端
+        /// </summary>
+        public static String CONST_VALUE_LINK_TYPE_CLIENT = "1006" + Util.formatZero("0", 3);
+
+        /// <summary>
+        /// 连接类型-服务端
+        /// </summary>
+        public static String CONST_VALUE_LINK_TYPE_SERVER = "1006" + Util.formatZero("1", 3);
+
+        /// <summary>
+        /// 用户状态-无效
+        /// </summary>
+        public static String CONST_VALUE_USER_STATUS_INVALID = "1006" + Util.formatZero("0", 3);
+
+        /// <summary>
+        /// 用户状态-有效
+        /// </summary>
+        public static String CONST_VALUE_USER_STATUS_VALID = "1006" + Util.formatZero("1", 3);
+
+        /// <summary>
+        /// 持续连接状态-否
+        /// </summary>
+        public static String CONST_VALUE_CONN_ALWAYS_NO = "1008" + Util.formatZero("0", 3);
+
+        /// <summary>
+        /// 持续连接状态-是
+        /// </summary>
+        public static String CONST_VALUE_CONN_ALWAYS_YES = "1008" + Util.formatZero("1", 3);
+    }
+}

@@ -1,0 +1,120 @@
+using CalraNor.Common;
+using CalraNor.Common.Utils;
+using System;
+using System.Windows;
+
+namespace CalraNor.Views.Panels.Controls.Operater
+{
+    /// <summary>
+    /// Panel for a single remote terminal session held in tu; a new one opens only after the
+    /// previous one is closed or no longer reports as connected.
+    /// </summary>
+    public class PanelTelnetControl : BaseOperater
+    {
+        public const string PANEL_NAME = "TelnetControl";
+        private TelnetUtil tu = null;
+
+        #region 单例
+        private static PanelTelnetControl instance;
+        public static PanelTelnetControl Instance
+        {
+            get {
+                if (instance == null)
+                {
+                    instance = new PanelTelnetControl();
+                }
+                return instance;
+            }
+        }
+
+        public override string GetName()
+        {
+            return PANEL_NAME;
+        }
+
+        private PanelTelnetControl()
+        {
+            // These names are the keys later read back with GetTextBoxValue, so renaming one means
+            // changing its lookup too.
+            CreateTextBox("TbIp", "IP:");
+            CreateTextBox("TbPort", "端口:");
+            CreateButton("BtnConnect", "连接", Connect_Click);
+            CreateButton("BtnDisconnect", "断开", Disconnect_Click);
+            CreateTextBox("TbCommend", "命令:");
+            CreateButton("BtnSend", "发送", Send_Click);
+        }
+
+        private void Disconnect_Click(object sender, RoutedEventArgs e)
+        {
+            if (tu != null && tu.Connect())
+            {
+                // exit goes out while the session is still open, before Shutdown; clearing tu lets
+                // the next connect build a fresh TelnetUtil.
+                tu.Send("exit");
+                tu.Shutdown();
+                tu = null;
+            } else
+            {
+                MessageShow("未发现连接");
+            }
+        }
+
+        private void Send_Click(object sender, RoutedEventArgs e)
+        {
+            string commend = GetTextBoxValue("TbCommend");
+            if (Util.IsNull(commend))
+            {
+                MessageShow("命令不能为空");
+                return;
+            }
+            // A session counts as live only when tu is set and tu.Connect() returns true.
+            if (tu ==  null || !tu.Connect())
+             {
+                MessageShow("网络不通");
+                return;
+            }
+            try
+            {
+                tu.Send(commend);
+            } catch (Exception ex)
+            {
+                MessageShow("发送失败:"+ commend);
+            }
+        }
+
+        private void Connect_Click(object sender, RoutedEventArgs e)
+        {
+            string ip = GetTextBoxValue("TbIp");
+            string port = GetTextBoxValue("TbPort");
+            if (Util.IsNull(ip) || Util.IsNull(port))
+            {
+                MessageShow("IP地址和端口不能为空");
+                return;
+            }
+            if (!Util.IsNumber(port))
+            {
+                MessageShow("端口必须为数字");
+                return;
+            }
+            if (tu != null && tu.Connect())
+            {
+                MessageShow("当前已有连接， 请先断开");
+            } else
+            {
+                try
+                {
+                    MessageShow("正在连接。。。");
+                    // int.Parse throws for digits outside the int range; the catch below shows
+                    // that message.
+                    tu = new TelnetUtil(ip, int.Parse(port));
+                    tu.SetOperator(this);
+                } catch (Exception ex)
+                {
+                    MessageShow(ex.Message);
+                }
+            }
+            
+        }
+        #endregion
+    }
+}
