@@ -2,8 +2,6 @@ using Prism.Commands;
 using Prism.Ioc;
 using Prism.Mvvm;
 using Prism.Regions;
-using SimbaClient.Core.Services;
-using SimbaClient.Language.Ins;
 using System;
 using System.Windows;
 

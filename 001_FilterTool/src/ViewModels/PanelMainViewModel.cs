@@ -1,3 +1,4 @@
+using CalraNor.Views.Common.Beans;
 using FilterTool.Views;
 using FilterTool.Views.Common;
 using FilterTool.Views.Config;
@@ -12,7 +13,6 @@ using Prism.Ioc;
 using Prism.Mvvm;
 using Prism.Regions;
 using SimbaClient.Core.Constant;
-using SimbaClient.Core.Services;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -35,7 +35,7 @@ namespace FilterTool.ViewModels
         private readonly IContainerExtension _container;
         private readonly FilterBuilder _filter;
 
-        public List<ComboBoxItemBean> RuleList { get; set; } = FilterTools.GetTypes();
+        public List<ComboxItemBean> RuleList { get; set; } = FilterTools.GetTypes();
 
         /// <summary>
         /// Default rule token, sent as Rule in each new FilterBuilderArgs until the view changes

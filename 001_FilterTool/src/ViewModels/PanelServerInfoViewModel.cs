@@ -6,7 +6,6 @@ using SimbaClient.Core.Base;
 using SimbaClient.Core.Constant;
 using SimbaClient.Core.Events;
 using SimbaClient.Core.Models;
-using SimbaClient.Language.Ins;
 using System;
 using System.Windows;
 

@@ -1,10 +1,8 @@
 using CalraNor.Common.Log;
 using CalraNor.Common.Utils;
 using CalraNor.Views.Common.Beans;
-using CalraNor.Views.Common.Modules;
 using CalraNor.Views.Panels;
 using CalraNor.Views.Panels.Controls;
-using CalraNor.Views.Panels.Controls.MainLogger;
 using CalraNor.Views.Panels.ControlTool;
 using CalraNor.Views.Tables.Table;
 using System;

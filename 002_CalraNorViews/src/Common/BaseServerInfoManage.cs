@@ -1,7 +1,6 @@
 using CalraNor.Common.Log;
 using CalraNor.Common.Utils;
 using CalraNor.Services.NetClient.Tools;
-using CalraNor.Services.NetClient.Util;
 using CalraNor.Views.Panels.Controls;
 
 using System.Windows.Controls;

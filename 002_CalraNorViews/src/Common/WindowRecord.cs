@@ -1,6 +1,5 @@
 using CalraNor.Common.Log;
 using CalraNor.Views.Common.Beans;
-using CalraNor.Views.Panels.Controls.MainLogger;
 using CalraNor.Views.Panels.ControlTool;
 using System;
 using System.Collections.Generic;

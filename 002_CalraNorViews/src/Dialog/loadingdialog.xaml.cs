@@ -1,4 +1,3 @@
-using log4net;
 using CalraNor.Common.Types;
 using CalraNor.Common.Utils;
 using System;

@@ -1,4 +1,3 @@
-using log4net;
 using Newtonsoft.Json.Linq;
 using CalraNor.Views.Common;
 using CalraNor.Views.Common.Beans;

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Forms = System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using CalraNor.Common.Log;
 using static CalraNor.Common.Utils.ThreadUtil;

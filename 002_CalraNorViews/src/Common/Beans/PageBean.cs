@@ -1,4 +1,3 @@
-using CalraNor.Common.Http;
 using CalraNor.Common.Log;
 using CalraNor.Common.Utils;
 using System;

@@ -240,12 +240,12 @@ namespace CalraNor.Views.Panels.Controls
                     }
                     if (isDownload)
                     {
-                        downloadList.Add(filePath + @"/" + fb);
+                        downloadList.Add(filePath + @"/" + fb.Name);
                     }
                 }
                 else
                 {
-                    GetFile(filePath + @"/" + fb, vague);
+                    GetFile(filePath + @"/" + fb.Name, vague);
                 }
             }
         }

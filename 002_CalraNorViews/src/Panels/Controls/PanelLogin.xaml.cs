@@ -12,7 +12,6 @@ using CalraNor.Views.Common;
 using CalraNor.Views.Common.Beans;
 using CalraNor.Views.Common.Http;
 using CalraNor.Views.Common.Session;
-using CalraNor.Views.Controls.Windows;
 
 namespace CalraNor.Views.Panels.Controls {
     public partial class PanelLogin : UserControl {

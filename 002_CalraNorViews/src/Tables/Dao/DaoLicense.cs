@@ -1,9 +1,7 @@
-using CalraNor.Common.Http;
 using CalraNor.Common.Log;
 using CalraNor.Common.Utils;
 using CalraNor.Views.Panels.Controls.Table.Bean;
 using CalraNor.Views.Tables.Dao.Base;
-using CalraNor.Resources;
 
 namespace CalraNor.Views.Tables.Dao {
     /// <summary>

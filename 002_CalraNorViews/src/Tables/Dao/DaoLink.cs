@@ -1,8 +1,6 @@
 using CalraNor.Common.Utils;
 using CalraNor.Views.Common.Beans;
 using CalraNor.Views.Common.Types;
-using CalraNor.Views.Panels.Controls.Search.Bean;
-using CalraNor.Views.Panels.Controls.Search.Utils;
 using CalraNor.Views.Tables.Dao.Base;
 
 namespace CalraNor.Views.Tables.Dao

@@ -1,8 +1,6 @@
 using CalraNor.Common.Utils;
 using CalraNor.Views.Common.Beans;
 using CalraNor.Views.Common.Types;
-using CalraNor.Views.Panels.Controls.Search.Bean;
-using CalraNor.Views.Panels.Controls.Search.Utils;
 using CalraNor.Views.Tables.Dao.Base;
 
 namespace CalraNor.Views.Tables.Dao
@@ -38,7 +36,7 @@ namespace CalraNor.Views.Tables.Dao
         /// <summary>
         /// Returns a new array on each call, with recordDate as its only entry.
         /// </summary>
-        public string[] GetDateColumn()
+        public override string[] GetDateColumn()
         {
             return new string[] { COLUMN_RECORD_DATE };
         }

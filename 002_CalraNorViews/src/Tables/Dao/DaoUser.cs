@@ -41,7 +41,7 @@ namespace CalraNor.Views.Tables.Dao
         /// Lists the columns that hold date-time values for this table: creation time and last
         /// login time.
         /// </summary>
-        public string[] GetDateColumn()
+        public override string[] GetDateColumn()
         {
             return new string[] {
                 COLUMN_CREATE_TIME,

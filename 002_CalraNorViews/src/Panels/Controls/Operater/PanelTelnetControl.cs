@@ -36,12 +36,12 @@ namespace CalraNor.Views.Panels.Controls.Operater
         {
             // These names are the keys later read back with GetTextBoxValue, so renaming one means
             // changing its lookup too.
-            CreateTextBox("TbIp", "IP:");
-            CreateTextBox("TbPort", "端口:");
-            CreateButton("BtnConnect", "连接", Connect_Click);
-            CreateButton("BtnDisconnect", "断开", Disconnect_Click);
-            CreateTextBox("TbCommend", "命令:");
-            CreateButton("BtnSend", "发送", Send_Click);
+            CreateTextBox("TbIp", "IP:", 120, null);
+            CreateTextBox("TbPort", "端口:", 120, null);
+            CreateButton("BtnConnect", "连接", Connect_Click, null);
+            CreateButton("BtnDisconnect", "断开", Disconnect_Click, null);
+            CreateTextBox("TbCommend", "命令:", 120, null);
+            CreateButton("BtnSend", "发送", Send_Click, null);
         }
 
         private void Disconnect_Click(object sender, RoutedEventArgs e)

@@ -45,7 +45,7 @@ namespace CalraNor.Views.Panels.Controls.Picture
             // below.
             if (panel == null)
             {
-                DialogTools.ShowPromptDialog(Common.Utils.LanguagesHelper.GetString("EmptyForm", "窗体对象为空"));
+                DialogTools.ShowPromptDialog(CalraNor.Common.Utils.LanguagesHelper.GetString("EmptyForm", "窗体对象为空"));
                 //窗体对象为空
             }
 

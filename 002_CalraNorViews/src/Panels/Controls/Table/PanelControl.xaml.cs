@@ -2,10 +2,8 @@ using CalraNor.Common.Utils;
 using CalraNor.Views.Common.Types;
 using CalraNor.Views.Dialog.Type;
 using CalraNor.Views.Items;
-using CalraNor.Views.Panels.Controls.Auth.Manager;
 using CalraNor.Views.Panels.Controls.Chart;
 using CalraNor.Views.Panels.Controls.Chart.ChartUtil;
-using CalraNor.Views.Panels.Controls.Querier.Manager;
 using CalraNor.Views.Panels.Controls.Table.Bean;
 using CalraNor.Views.Panels.Controls.Table.Item;
 using CalraNor.Views.Panels.Controls.Table.Manager;
@@ -517,8 +515,8 @@ namespace CalraNor.Views.Panels.Controls.Table
                 HorizontalAlignment = HorizontalAlignment.Center,
                 VerticalAlignment = VerticalAlignment.Center
             };
-            viewManager.CreateUserControl("UserTextBox" + name, txtBlock);
-            viewManager.CreateUserControl(name, element);
+            viewManager.CreateUserControl("UserTextBox" + name, txtBlock, 0);
+            viewManager.CreateUserControl(name, element, 0);
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using CalraNor.Views.Common.Beans;
 using CalraNor.Views.Common.Types;
 using CalraNor.Views.Dialog.Type;
 using CalraNor.Views.Items;
-using CalraNor.Views.Panels.Controls.Device.Manager;
 using CalraNor.Views.Panels.Controls.Table.Bean;
 using CalraNor.Views.Panels.Controls.Table.Manager;
 using CalraNor.Views.Panels.Tools;

@@ -4,7 +4,6 @@ using CalraNor.Views.Common.Beans;
 using CalraNor.Views.Common.Types;
 using CalraNor.Views.Dialog.Type;
 using CalraNor.Views.Items;
-using CalraNor.Views.Panels.Controls.Device.Manager;
 using CalraNor.Views.Panels.Controls.Table.Bean;
 using CalraNor.Views.Panels.Controls.Table.Manager;
 using CalraNor.Views.Panels.Tools;
@@ -114,9 +113,9 @@ namespace CalraNor.Views.Panels.Controls.Table
                 {
                     element.IsEnabled = false;
                 }
-                // Normal and link columns are expected to be TextBoxes, and list columns
+                // Text box and link columns are expected to be TextBoxes, and list columns
                 // PanelCombox controls. Other column types are not filled.
-                if (param.ColumnType == ColumnType.TYPE_NORMAL || param.ColumnType == ColumnType.TYPE_LINK)
+                if (param.ColumnType == ColumnType.TYPE_TEXT_BOX || param.ColumnType == ColumnType.TYPE_LINK)
                 {
                     TextBox box = element as TextBox;
                     box.Text = row[key].ToString();

@@ -1,4 +1,3 @@
-using CalraNor.Common.Components.Items;
 using CalraNor.Common.Utils;
 using CalraNor.Views.Dialog;
 using CalraNor.Views.Panels.Controls.Table.Bean;

@@ -1,4 +1,3 @@
-using CalraNor.Common.RenbeviaExport;
 using CalraNor.Views.Panels.Controls.Table;
 using CalraNor.Views.Panels.Controls.Table.Bean;
 using CalraNor.Views.Panels.ControlTool;

@@ -1,5 +1,3 @@
-using DotNetty.Buffers;
-using DotNetty.Transport.Channels;
 using Newtonsoft.Json.Linq;
 using CalraNor.Bussiness;
 using CalraNor.Common.Eargs;

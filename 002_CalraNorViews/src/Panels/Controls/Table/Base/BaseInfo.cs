@@ -7,9 +7,7 @@ using System.Windows.Controls;
 
 using CalraNor.Common.Utils;
 using CalraNor.Views.Dialog;
-using CalraNor.Views.Dialog.Base;
 using CalraNor.Views.Panels.Tools;
-using CalraNor.Views.Windows;
 using CalraNor.Views.Panels.Controls.Table.Bean;
 
 namespace CalraNor.Views.Panels.Controls.Table.Base {
@@ -41,7 +39,7 @@ namespace CalraNor.Views.Panels.Controls.Table.Base {
                 return;
             }
             info.SetName(key);
-            RenbeviaParams.Instance.AppMainWindow.ShowAuto(info, info.GetName(), panelControl);
+            RenbeviaParams.Instance.AppMainWindow.ShowAuto(info, info.GetName(), panelControl, false);
         }
 
         public abstract void Init();

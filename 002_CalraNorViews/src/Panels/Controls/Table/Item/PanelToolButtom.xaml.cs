@@ -1,5 +1,4 @@
 using CalraNor.Common.Utils;
-using CalraNor.Common.Utils.Log;
 using CalraNor.Views.Common.Beans;
 using CalraNor.Views.Common.Types;
 using CalraNor.Views.Items;

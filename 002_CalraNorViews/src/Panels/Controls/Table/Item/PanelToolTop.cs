@@ -1,6 +1,4 @@
 using CalraNor.Common.Utils;
-using CalraNor.CustomControl;
-using CalraNor.Views.Panels.WorkFlows;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;

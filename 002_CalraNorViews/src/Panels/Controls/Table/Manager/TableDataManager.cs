@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Controls;
 using System.Data;
-using CalraNor.Common.Block;
 using CalraNor.Common.Utils;
 using CalraNor.Common.Excel;
 using CalraNor.Views.Common.Beans;
@@ -17,18 +16,11 @@ using CalraNor.Views.Panels.ControlTool;
 using CalraNor.Views.Panels.Tools;
 using CalraNor.Views.Dialog.Type;
 using CalraNor.Views.Panels.Controls.Chart;
-using CalraNor.Views.Panels.Controls.Report;
 using System.Windows;
 using Microsoft.Win32;
-using CalraNor.Controller;
-using CalraNor.Controller.Hander;
 using CalraNor.Views.Items;
 using CalraNor.Views.Common;
-using CalraNor.Common.Excel.Base;
 using System.Windows.Controls.Primitives;
-using CalraNor.Common.Net.Http;
-using CalraNor.Common.Utils.LocalFileManager;
-using CalraNor.Common.Params;
 using CalraNor.Views.Panels.Controls.Print;
 using CalraNor.Views.Panels.Controls.Print.Render;
 using System.Windows.Documents;
@@ -236,7 +228,7 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
             // page query at all.
             if (dataCount <= 0)
             {
-                dataCount = dao.GetCountByCondition(maps, keyword);
+                dataCount = dao.GetCountByCondition(maps, keyword, null, null);
             }
 
             // 查询新数据
@@ -798,7 +790,7 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
 
             try
             {
-                int totalCount = dao.GetCountByCondition(maps, keyword);
+                int totalCount = dao.GetCountByCondition(maps, keyword, null, null);
                 // The limit is checked against a count made now, but the data is fetched with the
                 // cached dataCount.
                 if (totalCount > 200000)

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using CalraNor.Common;
 using CalraNor.Common.Utils;
 using CalraNor.Views.Common.Beans;
-using CalraNor.Views.Dialog.Base;
 using CalraNor.Views.Dialog.Type;
 using CalraNor.Views.Items;
 using CalraNor.Views.Panels.ControlTool;
@@ -64,7 +63,7 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
             {
                 if (fields[key].ColumnShow)
                 {
-                    if (fields[key].ColumnType == ColumnType.TYPE_TEXT || fields[key].ColumnType == ColumnType.TYPE_TIME || fields[key].ColumnType == ColumnType.TYPE_LIST)
+                    if (fields[key].ColumnType == ColumnType.TYPE_TEXT_BOX || fields[key].ColumnType == ColumnType.TYPE_TIME || fields[key].ColumnType == ColumnType.TYPE_LIST)
                     {
                         DataGridTextColumn col = control.GetDataGrid().CreateTextByTemplate(key, fields[key]);
                         // The primary key column is read-only and skips the condition part, so
@@ -149,7 +148,7 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
                 // other than the primary key.
                 if (fields[key].ConditionShow)
                 {
-                    if (fields[key].ColumnType == ColumnType.TYPE_TEXT || fields[key].ColumnType == ColumnType.TYPE_LINK)
+                    if (fields[key].ColumnType == ColumnType.TYPE_TEXT_BOX || fields[key].ColumnType == ColumnType.TYPE_LINK)
                     {
                         // Layer 0 holds the text and list conditions, and layer 1 holds the time
                         // ranges.

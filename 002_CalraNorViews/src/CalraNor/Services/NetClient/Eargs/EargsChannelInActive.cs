@@ -1,0 +1,11 @@
+using System;
+
+namespace CalraNor.Services.NetClient.Eargs
+{
+    /// <summary>
+    /// 连接已断开
+    /// </summary>
+    public class EargsChannelInActive : EventArgs
+    {
+    }
+}

@@ -1,0 +1,35 @@
+// Stand-in for Prism's Prism.Ioc container interfaces (Prism is not served by the package registry).
+namespace Prism.Ioc
+{
+    /// <summary>
+    /// Builds the registered types.
+    /// </summary>
+    public interface IContainerProvider
+    {
+        object Resolve(System.Type type);
+
+        T Resolve<T>();
+    }
+
+    /// <summary>
+    /// Registers types to the container.
+    /// </summary>
+    public interface IContainerRegistry
+    {
+        /// <summary>
+        /// A new instance on each resolve.
+        /// </summary>
+        void Register<T>();
+
+        /// <summary>
+        /// One TTo instance, built on first resolve of TFrom.
+        /// </summary>
+        void RegisterSingleton<TFrom, TTo>() where TTo : TFrom;
+
+        void RegisterInstance<T>(T instance);
+    }
+
+    public interface IContainerExtension : IContainerProvider, IContainerRegistry
+    {
+    }
+}
