@@ -1,8 +1,11 @@
+using System;
 using System.Collections.Concurrent;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using CalraNor.Bussiness;
+using CalraNor.Common.Eargs;
 using CalraNor.Services.NetClient.Eargs;
 using CalraNor.Services.NetClient.Tools;
 using Xunit;
@@ -55,14 +58,21 @@ namespace Tests.CalraNor.Net
 
             peer = new TcpListener(IPAddress.Loopback, port);
             peer.Start();
+            // The client subscribed to the tick first, so once this counter sees a tick the
+            // client has already handled it.
+            int ticks = 0;
+            EventHandler<EargsTimeTick> count = (sender, e) => Interlocked.Increment(ref ticks);
+            ServerTimeTickManager.Instance.OnServerTimeTickEvent += count;
             try
             {
                 ServerTimeTickManager.Instance.ReadConfiguration();
                 ServerTimeTickManager.Instance.Init();
-                Assert.Equal(connAlways, NetWait.Until(client.IsConnected, 3500));
+                Assert.True(NetWait.Until(() => Volatile.Read(ref ticks) > 0, 20000));
+                Assert.Equal(connAlways, client.IsConnected());
             }
             finally
             {
+                ServerTimeTickManager.Instance.OnServerTimeTickEvent -= count;
                 client.ShutDown();
                 peer.Stop();
             }

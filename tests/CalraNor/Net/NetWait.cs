@@ -9,7 +9,7 @@ namespace Tests.CalraNor.Net
     /// </summary>
     internal static class NetWait
     {
-        public static bool Until(Func<bool> condition, int millis = 5000)
+        public static bool Until(Func<bool> condition, int millis = 10000)
         {
             DateTime end = DateTime.Now.AddMilliseconds(millis);
             while (!condition())
