@@ -13,10 +13,5 @@ namespace HandyControl.Controls
         {
             return new TabItem();
         }
-
-        protected override bool IsItemItsOwnContainerOverride(object item)
-        {
-            return item is System.Windows.Controls.TabItem;
-        }
     }
 }

@@ -12,8 +12,8 @@ using System.Windows.Media;
 namespace HandyControl.Controls
 {
     /// <summary>
-    /// Tab with a close button in its header. The button raises Closing (cancelable) and then
-    /// Closed, both with the tab's content as source; removing the tab is left to the handlers.
+    /// Tab with a close button in its header. The button raises Closing and then Closed, both
+    /// with the tab's content as source; removing the tab is left to the handlers.
     /// </summary>
     public class TabItem : System.Windows.Controls.TabItem
     {
@@ -35,12 +35,8 @@ namespace HandyControl.Controls
 
         private void Close()
         {
-            CancelRoutedEventArgs closing = new CancelRoutedEventArgs(ClosingEvent, Content);
-            RaiseEvent(closing);
-            if (!closing.Cancel)
-            {
-                RaiseEvent(new RoutedEventArgs(ClosedEvent, Content));
-            }
+            RaiseEvent(new CancelRoutedEventArgs(ClosingEvent, Content));
+            RaiseEvent(new RoutedEventArgs(ClosedEvent, Content));
         }
 
         private static DataTemplate CreateHeaderTemplate()

@@ -5,7 +5,7 @@ using System.Windows;
 namespace HandyControl.Data
 {
     /// <summary>
-    /// Routed event arguments whose handlers may cancel the action.
+    /// Routed event arguments of an action that is about to happen.
     /// </summary>
     public class CancelRoutedEventArgs : RoutedEventArgs
     {
@@ -13,7 +13,5 @@ namespace HandyControl.Data
             : base(routedEvent, source)
         {
         }
-
-        public bool Cancel { get; set; }
     }
 }

@@ -5,8 +5,7 @@ using System.Collections.Generic;
 namespace Prism.Events
 {
     /// <summary>
-    /// Event with a payload; subscribers run on the publishing thread. Subscribers are held by
-    /// strong reference.
+    /// Event with a payload. Subscribers are held by strong reference.
     /// </summary>
     public class PubSubEvent<TPayload>
     {
@@ -17,19 +16,6 @@ namespace Prism.Events
             lock (_subscribers)
             {
                 _subscribers.Add(action ?? throw new ArgumentNullException(nameof(action)));
-            }
-        }
-
-        public void Publish(TPayload payload)
-        {
-            Action<TPayload>[] subscribers;
-            lock (_subscribers)
-            {
-                subscribers = _subscribers.ToArray();
-            }
-            foreach (Action<TPayload> subscriber in subscribers)
-            {
-                subscriber(payload);
             }
         }
     }

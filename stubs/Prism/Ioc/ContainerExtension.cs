@@ -21,6 +21,9 @@ namespace Prism.Ioc
             Add(typeof(T), () => Build(typeof(T)));
         }
 
+        /// <summary>
+        /// One TTo instance, built on first resolve of TFrom.
+        /// </summary>
         public void RegisterSingleton<TFrom, TTo>() where TTo : TFrom
         {
             Lazy<object> instance = new Lazy<object>(() => Build(typeof(TTo)));
@@ -32,7 +35,7 @@ namespace Prism.Ioc
             Add(typeof(T), () => instance);
         }
 
-        public object Resolve(Type type)
+        private object Resolve(Type type)
         {
             Func<object> factory;
             lock (_locker)

@@ -6,8 +6,6 @@ namespace Prism.Ioc
     /// </summary>
     public interface IContainerProvider
     {
-        object Resolve(System.Type type);
-
         T Resolve<T>();
     }
 
@@ -20,13 +18,6 @@ namespace Prism.Ioc
         /// A new instance on each resolve.
         /// </summary>
         void Register<T>();
-
-        /// <summary>
-        /// One TTo instance, built on first resolve of TFrom.
-        /// </summary>
-        void RegisterSingleton<TFrom, TTo>() where TTo : TFrom;
-
-        void RegisterInstance<T>(T instance);
     }
 
     public interface IContainerExtension : IContainerProvider, IContainerRegistry

@@ -1,6 +1,4 @@
 // Stand-in for Prism's Prism.Regions.IRegion (Prism is not served by the package registry).
-using System.Collections.ObjectModel;
-
 namespace Prism.Regions
 {
     /// <summary>
@@ -9,10 +7,6 @@ namespace Prism.Regions
     public interface IRegion
     {
         string Name { get; }
-
-        ReadOnlyObservableCollection<object> Views { get; }
-
-        ReadOnlyObservableCollection<object> ActiveViews { get; }
 
         /// <summary>
         /// The view added under that name, or null.

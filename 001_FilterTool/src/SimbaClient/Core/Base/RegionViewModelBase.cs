@@ -10,10 +10,7 @@ namespace SimbaClient.Core.Base
     {
         protected RegionViewModelBase (IRegionManager regionManager)
         {
-            RegionManager = regionManager;
         }
-
-        protected IRegionManager RegionManager { get; }
 
         /// <summary>
         /// Whether navigation reuses this instance.

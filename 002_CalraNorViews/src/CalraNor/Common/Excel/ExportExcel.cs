@@ -17,7 +17,7 @@ namespace CalraNor.Common.Excel
     /// </summary>
     public class ExportExcel
     {
-        public const string DATE_FORMAT = "yyyy-MM-dd HH:mm:ss";
+        internal const string DATE_FORMAT = "yyyy-MM-dd HH:mm:ss";
 
         /// <summary>
         /// 选择保存路径并导出, 取消或失败时返回false

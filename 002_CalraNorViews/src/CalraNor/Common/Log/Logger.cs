@@ -16,9 +16,9 @@ namespace CalraNor.Common.Log
     /// </summary>
     public class Logger
     {
-        public const string LEVEL_ERROR = "Error";
-        public const string LEVEL_WARN = "Warn";
-        public const string LEVEL_DEBUG = "Debug";
+        private const string LEVEL_ERROR = "Error";
+        private const string LEVEL_WARN = "Warn";
+        private const string LEVEL_DEBUG = "Debug";
 
         private const string LOG_FILE = "Logs/CalraNor.log";
 

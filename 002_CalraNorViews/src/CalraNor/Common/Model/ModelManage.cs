@@ -39,21 +39,6 @@ namespace CalraNor.Common.Model
         /// </summary>
         public bool IsCatchError { get; private set; }
 
-        /// <summary>
-        /// 工具栏是否显示
-        /// </summary>
-        public bool IsToolsBarShow { get; private set; } = true;
-
-        /// <summary>
-        /// 快捷栏是否显示
-        /// </summary>
-        public bool IsShortcutShow { get; private set; } = true;
-
-        /// <summary>
-        /// 菜单栏是否显示
-        /// </summary>
-        public bool IsMenuShow { get; private set; } = true;
-
         public void SetShowSql(bool flag)
         {
             IsShowSql = flag;
@@ -83,19 +68,16 @@ namespace CalraNor.Common.Model
         /// </summary>
         public void SetToolsBarShow(MainControl main, bool flag)
         {
-            IsToolsBarShow = flag;
             main.ToolsTop.Visibility = ToVisibility(flag);
         }
 
         public void SetShortcutShow(MainControl main, bool flag)
         {
-            IsShortcutShow = flag;
             main.PanelShortcut.Visibility = ToVisibility(flag);
         }
 
         public void SetMenuShow(MainControl main, bool flag)
         {
-            IsMenuShow = flag;
             main.MenuTop.Visibility = ToVisibility(flag);
         }
 

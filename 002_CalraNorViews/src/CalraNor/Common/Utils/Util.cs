@@ -99,7 +99,7 @@ namespace CalraNor.Common.Utils
         /// <summary>
         /// 加解密模式：密码
         /// </summary>
-        public const int MODE_PASSWORD = 1;
+        private const int MODE_PASSWORD = 1;
 
         /// <summary>
         /// 加密，mode 选择密钥：MODE_PASSWORD(1) 为密码
