@@ -137,11 +137,9 @@ namespace CalraNor.Common.Utils
             try
             {
                 Directory.CreateDirectory(localDir);
-                using (FtpWebResponse response = (FtpWebResponse)CreateRequest(remote, WebRequestMethods.Ftp.DownloadFile).GetResponse())
-                using (Stream stream = response.GetResponseStream())
                 using (FileStream file = File.Create(localFile))
                 {
-                    stream.CopyTo(file);
+                    DownloadTo(remote, file);
                 }
                 msg = "";
                 return true;
@@ -182,20 +180,12 @@ namespace CalraNor.Common.Utils
         {
             try
             {
-                MemoryStream memory = new MemoryStream();
-                using (FtpWebResponse response = (FtpWebResponse)CreateRequest(Normalize(path), WebRequestMethods.Ftp.DownloadFile).GetResponse())
-                using (Stream stream = response.GetResponseStream())
+                using (MemoryStream memory = new MemoryStream())
                 {
-                    stream.CopyTo(memory);
+                    DownloadTo(Normalize(path), memory);
+                    memory.Position = 0;
+                    return ImageUtil.ReadStreamToBitmapImage(memory);
                 }
-                memory.Position = 0;
-                BitmapImage image = new BitmapImage();
-                image.BeginInit();
-                image.CacheOption = BitmapCacheOption.OnLoad;
-                image.StreamSource = memory;
-                image.EndInit();
-                image.Freeze();
-                return image;
             }
             catch (Exception e)
             {
@@ -244,6 +234,18 @@ namespace CalraNor.Common.Utils
             catch (WebException)
             {
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// 下载Ftp文件写入目标流
+        /// </summary>
+        private void DownloadTo(string remote, Stream target)
+        {
+            using (FtpWebResponse response = (FtpWebResponse)CreateRequest(remote, WebRequestMethods.Ftp.DownloadFile).GetResponse())
+            using (Stream stream = response.GetResponseStream())
+            {
+                stream.CopyTo(target);
             }
         }
 
