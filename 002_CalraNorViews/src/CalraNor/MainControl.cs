@@ -53,8 +53,8 @@ namespace CalraNor
 
         public MainControl()
         {
-            InitializeComponent();
             RenbeviaParams.Instance.AppMainWindow = this;
+            InitializeComponent();
 
             winManage = WindowManage.Instance;
             styleManage = StyleManage.Instance;

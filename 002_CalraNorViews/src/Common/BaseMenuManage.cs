@@ -372,6 +372,7 @@ namespace CalraNor.Views.Common
             else if (selectItemName.Equals("UserInfo"))
             {
                 main.LoadNewPanelControl("UserInfo", LanguagesHelper.GetString("JobNoInfo", "工号信息"), true, false, true);
+                (WindowManage.Instance.GetControlByName("UserInfo") as Views.Panels.Controls.PanelUserInfo).Init();
             }
             else if (selectItemName.Equals("Password"))
             {

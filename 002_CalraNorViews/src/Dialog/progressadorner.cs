@@ -16,7 +16,7 @@ namespace CalraNor.Views.Dialog
 
         public ProgressAdorner(UIElement adornedElement, string message) : base(adornedElement)
         {
-            _visualCollection = new VisualCollection(adornedElement);
+            _visualCollection = new VisualCollection(this);
             dialog = new LoadingDialog
             {
                 Width = 150,

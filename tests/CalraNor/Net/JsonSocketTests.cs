@@ -58,24 +58,46 @@ namespace Tests.CalraNor.Net
 
             peer = new TcpListener(IPAddress.Loopback, port);
             peer.Start();
-            // The client subscribed to the tick first, so once this counter sees a tick the
-            // client has already handled it.
-            int ticks = 0;
-            EventHandler<EargsTimeTick> count = (sender, e) => Interlocked.Increment(ref ticks);
-            ServerTimeTickManager.Instance.OnServerTimeTickEvent += count;
             try
             {
-                ServerTimeTickManager.Instance.ReadConfiguration();
-                ServerTimeTickManager.Instance.Init();
-                Assert.True(NetWait.Until(() => Volatile.Read(ref ticks) > 0, 20000));
+                // The client subscribed to the tick first, so once the counter sees a tick the
+                // client has already handled it.
+                WaitForTicks(1);
                 Assert.Equal(connAlways, client.IsConnected());
             }
             finally
             {
-                ServerTimeTickManager.Instance.OnServerTimeTickEvent -= count;
                 client.ShutDown();
                 peer.Stop();
             }
+        }
+
+        private static void WaitForTicks(int count)
+        {
+            int ticks = 0;
+            EventHandler<EargsTimeTick> counter = (sender, e) => Interlocked.Increment(ref ticks);
+            ServerTimeTickManager.Instance.OnServerTimeTickEvent += counter;
+            try
+            {
+                ServerTimeTickManager.Instance.ReadConfiguration();
+                ServerTimeTickManager.Instance.Init();
+                Assert.True(NetWait.Until(() => Volatile.Read(ref ticks) >= count, 20000));
+            }
+            finally
+            {
+                ServerTimeTickManager.Instance.OnServerTimeTickEvent -= counter;
+            }
+        }
+
+        [Fact]
+        public void FactoryShutDown_TicksDoNotReconnectThatClient()
+        {
+            JsonContentClient client = JsonSocketFactory.Instance.CreateClient("ShutDown", "127.0.0.1", 9680, true);
+            Assert.True(NetWait.Until(client.IsConnected));
+            JsonSocketFactory.Instance.ShutDown();
+
+            WaitForTicks(3);
+            Assert.False(client.IsConnected());
         }
 
         [Fact]

@@ -13,6 +13,7 @@ namespace CalraNor.Views.Panels.Tools
         public PanelDataTime()
         {
             InitializeComponent();
+            PickerDateTime.SelectedDate = DateTime.Today;
             initComBoBox(); 
         }
 

@@ -42,7 +42,10 @@ namespace CalraNor.Common.Log
         private Logger()
         {
             ILoggerRepository repository = LogManager.GetRepository(typeof(Logger).Assembly);
-            XmlConfigurator.Configure(repository);
+            if (System.Configuration.ConfigurationManager.GetSection("log4net") != null)
+            {
+                XmlConfigurator.Configure(repository);
+            }
             if (!repository.Configured)
             {
                 RollingFileAppender appender = new RollingFileAppender

@@ -138,7 +138,9 @@ namespace CalraNor.Services.NetClient.Tools
         /// </summary>
         public void ShutDown()
         {
-            // Only a connected link is closed. A disconnected one is left as it is.
+            // The tick is dropped first, so a shut-down client is never reconnected. Only a
+            // connected link is closed.
+            ServerTimeTickManager.Instance.OnServerTimeTickEvent -= ServerTimeTickHandler;
             if (!IsConnected())
             {
                 return;
