@@ -18,13 +18,13 @@ namespace WcsServer
             {
                 Filter filter = ReadFilter(r);
                 filter.OrderDesc = Reply.Bool(r, "isOrderDesc");
-                return Reply.Ok("查询成功", new JsonArray(Open(db, r).Find(filter).Select(p => (JsonNode)p.View).ToArray()));
+                return Reply.Ok("查询成功", new JsonArray(Open(db, r).Find(filter).Select(p => (JsonNode)Answer(p.View)).ToArray()));
             });
             routes.Add("/table/get_data_by_page", r =>
             {
                 Filter filter = ReadFilter(r);
                 filter.OrderDesc = Reply.Bool(r, "isOrderDesc");
-                List<JsonObject> views = Open(db, r).Find(filter).Select(p => p.View).ToList();
+                List<JsonObject> views = Open(db, r).Find(filter).Select(p => Answer(p.View)).ToList();
                 return Reply.Ok("查询成功", Page(views, Reply.Int(r, "pageSize", 0), Reply.Int(r, "currentPage", 1)));
             });
             routes.Add("/table/get_count_by_condition", r => Reply.Ok("查询成功", Open(db, r).Find(ReadFilter(r)).Count));
@@ -78,6 +78,18 @@ namespace WcsServer
                 ["pageSize"] = pageSize,
                 ["pageData"] = new JsonArray(rows.Select(v => (JsonNode)v).ToArray())
             };
+        }
+
+        /// <summary>
+        /// 回复的行不含 null 单元格：调用方把收到的每个键写入 DataTable，日期列不接受 null
+        /// </summary>
+        private static JsonObject Answer(JsonObject view)
+        {
+            foreach (string column in view.Where(c => c.Value == null).Select(c => c.Key).ToList())
+            {
+                view.Remove(column);
+            }
+            return view;
         }
 
         /// <summary>

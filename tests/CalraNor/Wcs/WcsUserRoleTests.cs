@@ -103,6 +103,10 @@ namespace Tests.CalraNor.Wcs
         [Fact]
         public void UserInfoAndPassword_AsTheirPanelsSend()
         {
+            // Both panels send the row id; another user's worker number equal to it stays untouched.
+            string rowId = wcs.User.GetLoginUserId().ToString();
+            Dictionary<string, ParamBean> other = new Dictionary<string, ParamBean> { { "user_id", new ParamBean(rowId) } };
+            DaoUser.Instance.AddNewDataInfo(new Dictionary<string, ParamBean>(other) { { "user_password", new ParamBean("abc") } });
             Func<Dictionary<string, object>> info = () => JsonUtil.CovertDataByObejct<Dictionary<string, object>>(
                 HttpRequest.Request(HttpUrl.GET_USER_INFO_URL, new Dictionary<string, object> { { "workerNumber", wcs.User.GetLoginUserNumber() } })["userInfo"]);
             string phone = DateTime.Now.Ticks.ToString();
@@ -119,12 +123,14 @@ namespace Tests.CalraNor.Wcs
             try
             {
                 Assert.True(setPassword("654321"));
+                Assert.Equal("abc", DaoUser.Instance.GetAllData(other, null, null, null, null)[0]["user_password"]);
                 Assert.True(bool.Parse(WcsServerFixture.Login(WcsServerFixture.WorkerNumber, "654321")["successful"].ToString()));
                 Assert.False(bool.Parse(WcsServerFixture.Login(WcsServerFixture.WorkerNumber, WcsServerFixture.Password)["successful"].ToString()));
             }
             finally
             {
                 setPassword(WcsServerFixture.Password);
+                DaoUser.Instance.DeleteDataInfoById(DaoUser.Instance.GetAllData(other, null, null, null, null)[0]["id"].ToString());
             }
         }
     }
