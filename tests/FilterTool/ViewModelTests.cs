@@ -99,6 +99,55 @@ namespace Tests.Filters
         }
 
         [Fact]
+        public void UnreadableLogIsReportedAndTheNextFilterRuns()
+        {
+            PanelMainViewModel viewModel = CreateViewModel(Lines, Rules);
+            FieldInfo logPath = typeof(PanelMainViewModel).GetField("_logPath", BindingFlags.NonPublic | BindingFlags.Instance);
+            string path = (string)logPath.GetValue(viewModel);
+            logPath.SetValue(viewModel, path + ".missing");
+            ManualResetEventSlim reported = new ManualResetEventSlim();
+            ManualResetEventSlim done = new ManualResetEventSlim();
+            Action<string, bool> growl = (message, isError) =>
+            {
+                if (isError && message.Contains(".missing"))
+                {
+                    reported.Set();
+                }
+            };
+            Action<BroadcastEntity<string>> listener = entity =>
+            {
+                if (entity.MethodName == "end:0")
+                {
+                    done.Set();
+                }
+            };
+            // The message bar hears Growl through an internal event of the stand-in.
+            EventInfo received = typeof(HandyControl.Controls.Growl).GetEvent("Received", BindingFlags.NonPublic | BindingFlags.Static);
+            received.GetAddMethod(true).Invoke(null, new object[] { growl });
+            Broadcast.AddListener(BroadcastDefine.ServerInfoBroadcast, listener);
+            try
+            {
+                viewModel.DoCommand.Execute();
+                Assert.True(reported.Wait(TimeSpan.FromSeconds(10)));
+
+                // The failed run frees the filter again: a later run reads the log.
+                logPath.SetValue(viewModel, path);
+                DateTime until = DateTime.Now.AddSeconds(10);
+                while (!done.IsSet && DateTime.Now < until)
+                {
+                    viewModel.DoCommand.Execute();
+                    done.Wait(TimeSpan.FromMilliseconds(200));
+                }
+                Assert.True(done.IsSet);
+            }
+            finally
+            {
+                Broadcast.RemoveListener(BroadcastDefine.ServerInfoBroadcast, listener);
+                received.GetRemoveMethod(true).Invoke(null, new object[] { growl });
+            }
+        }
+
+        [Fact]
         public void ExportWritesMatchingLinesPerRuleBesideLog()
         {
             PanelMainViewModel viewModel = CreateViewModel(Lines, Rules);

@@ -50,10 +50,12 @@ namespace FilterTool.ViewModels
         private string _logPath;
 
         /// <summary>
-        /// Guards DoTask against a second run; it is a plain field checked and set on a pool
-        /// thread, not a lock.
+        /// Guards DoTask against a second run; it is checked and set on a pool thread under
+        /// _doLock, so two quick runs cannot both pass.
         /// </summary>
         private bool _isActionDo = false;
+
+        private readonly object _doLock = new object();
 
         public PanelMainViewModel (IRegionManager regionManager, IContainerProvider provider,
             IContainerExtension container)
@@ -251,13 +253,16 @@ namespace FilterTool.ViewModels
         {
             // Set before the checks below, so every early return must reset it or later runs stay
             // blocked.
-            if (_isActionDo)
+            lock (_doLock)
             {
-                Growl.Error("操作正在进行");
-                return;
-            }
+                if (_isActionDo)
+                {
+                    Growl.Error("操作正在进行");
+                    return;
+                }
 
-            _isActionDo = true;
+                _isActionDo = true;
+            }
 
             DateTime start = DateTime.Now;
 
@@ -276,29 +281,36 @@ namespace FilterTool.ViewModels
                 return;
             }
 
-            // If this throws, nothing resets _isActionDo and no further runs are possible.
-            StreamReader file = new StreamReader(_logPath, Encoding.UTF8);
-            string text = null;
-            while ((text = file.ReadLine()) != null)
+            // A log that cannot be read is reported, and _isActionDo is reset below all the same.
+            try
             {
-                // One line is tested against every rule, so a line matching two rules is broadcast
-                // twice, once per key.
-                foreach (var filterName in keyList)
+                StreamReader file = new StreamReader(_logPath, Encoding.UTF8);
+                string text = null;
+                while ((text = file.ReadLine()) != null)
                 {
-                    if (_filter.CheckReceive(filterName, text))
+                    // One line is tested against every rule, so a line matching two rules is broadcast
+                    // twice, once per key.
+                    foreach (var filterName in keyList)
                     {
-                        // Each match is pushed separately, so tabs receive lines one at a time
-                        // while reading continues.
-                        CalraNor.Common.Utils.Broadcast.PushBroadcast<BroadcastEntity<string>>(
-                            BroadcastDefine.ServerInfoBroadcast, new BroadcastEntity<string>(filterName, text));
+                        if (_filter.CheckReceive(filterName, text))
+                        {
+                            // Each match is pushed separately, so tabs receive lines one at a time
+                            // while reading continues.
+                            CalraNor.Common.Utils.Broadcast.PushBroadcast<BroadcastEntity<string>>(
+                                BroadcastDefine.ServerInfoBroadcast, new BroadcastEntity<string>(filterName, text));
+                        }
                     }
                 }
+
+                file.Close();
+
+                DateTime end = DateTime.Now;
+                Growl.Success("解析已完成! 耗时：" + end.Subtract(start).TotalSeconds.ToString(CultureInfo.InvariantCulture));
             }
-
-            file.Close();
-
-            DateTime end = DateTime.Now;
-            Growl.Success("解析已完成! 耗时：" + end.Subtract(start).TotalSeconds.ToString(CultureInfo.InvariantCulture));
+            catch (Exception e)
+            {
+                Growl.Error("执行错误发生异常:" + e.Message);
+            }
 
             _isActionDo = false;
         }
