@@ -61,13 +61,13 @@ namespace WcsServer
             });
             routes.Add("/user_sys/set_password", r =>
             {
-                JsonObject user = FindUser(users, Reply.Need(r, "workerNumber"), false);
+                JsonObject user = FindUser(users, Reply.Need(r, "workerNumber"), true);
                 users.Update(new[] { user }, new JsonObject { ["user_password"] = Reply.Need(r, "password") });
                 return Reply.Ok("修改密码成功");
             });
             routes.Add("/user_sys/set_user_info", r =>
             {
-                JsonObject user = FindUser(users, Reply.Need(r, "workerNumber"), false);
+                JsonObject user = FindUser(users, Reply.Need(r, "workerNumber"), true);
                 JsonObject info = r["userInfo"]?.AsObject() ?? new JsonObject();
                 if (info.Any(c => c.Key == "id" || c.Key == "user_id" || c.Key == "user_password"))
                 {
@@ -85,12 +85,11 @@ namespace WcsServer
         }
 
         /// <summary>
-        /// 按行 id 查找用户；byNumber 时先按工号（user_id）再按行 id：PanelUserInfo.Init 发送工号，
-        /// 修改信息与密码时在同一参数 workerNumber 中发送行 id，只按行 id 查找
+        /// 按行 id 查找用户；byNumber 时按工号（user_id）：用户信息与密码的接口都在 workerNumber 中发送工号
         /// </summary>
         private static JsonObject FindUser(Table users, string key, bool byNumber)
         {
-            JsonObject user = (byNumber ? users.Where("user_id", key).FirstOrDefault() : null) ?? users.Where("id", key).FirstOrDefault();
+            JsonObject user = users.Where(byNumber ? "user_id" : "id", key).FirstOrDefault();
             if (user == null)
             {
                 throw new WcsException("用户不存在：" + key);

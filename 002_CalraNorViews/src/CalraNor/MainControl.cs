@@ -288,7 +288,8 @@ namespace CalraNor
             //窗口不为空 直接设置到最前 而不需置顶
             if (window != null)
             {
-                if (window.Visibility == Visibility.Collapsed)
+                // Minimizing sets Hidden, so any window that is not visible is shown again.
+                if (window.Visibility != Visibility.Visible)
                 {
                     window.Visibility = Visibility.Visible;
                 }

@@ -97,11 +97,19 @@ namespace CalraNor.Views.Common
             if (WindowManage.Instance.IsControlExist(_bean.Name))
             {
                 if (RenbeviaParams.Instance.AppMainWindow == null) {
+                    // Nothing loads, so both records go back as they were.
+                    backQueue.Push(_bean);
+                    backQueue.Push(forwardQueue.Pop());
                     return;
                 }
                 //加载操作将作为添加一个新的记录
                 RenbeviaParams.Instance.AppMainWindow.LoadNewPanelControl(_bean.Name, _bean.Title,
                     false,_bean.OnlyPanel,_bean.IsCache);
+            }
+            else
+            {
+                // A panel no longer registered is dropped, as Forward does; the shown one stays current.
+                backQueue.Push(forwardQueue.Pop());
             }
         }
 

@@ -192,8 +192,9 @@ namespace CalraNor.Views.Items
         /// <param name="message"></param>
 		public static DialogResult ShowConfirmDialog(string message, DialogTypes type = DialogTypes.OK_CACEL)
         {
-            // flag is read after the modal call returns. If no dialog was shown (no main window,
-            // bad payload), it still holds the previous dialog's result.
+            // flag is read after the modal call returns. It starts as CACEL, so a dialog closed
+            // without a button, or none shown (no main window, bad payload), counts as cancelled.
+            flag = DialogResult.CACEL;
             Instance.DoOtherThreadTask(KEY_CONFIRM, new object[] { message, type });
             return flag;
         }

@@ -72,7 +72,7 @@ namespace CalraNor.Views.Items
 			image.Width = 12;
 			image.Margin = new Thickness(9, 0, 0, 0);
 			// name becomes the TextBlock's element Name, so it must be a valid WPF identifier. It
-			// is also the dictionary key, stored as given without the "Menu" prefix.
+			// is also the dictionary key, stored with the "Menu" prefix that the lookup adds.
 			TextBlock block = new TextBlock(){
 			    Name=name,
 			   Text=value
@@ -90,7 +90,7 @@ namespace CalraNor.Views.Items
 			ItemList.Children.Add(panel);
 			// A duplicate name throws ArgumentException here, after the panel has already been
 			// added to ItemList.
-			items.Add(name, panel);
+			items.Add(name.StartsWith("Menu") ? name : "Menu" + name, panel);
 			return block;
 		}
 		private void Text_MouseEnter(object sender, MouseEventArgs e)

@@ -42,11 +42,13 @@ namespace CalraNor.Views.Items
             main = RenbeviaParams.Instance.AppMainWindow;
         }
         /// <summary>
-        /// Loaded fires each time the item enters the visual tree, and each time these handlers are
-        /// added.
+        /// Loaded fires each time the item enters the visual tree; the handlers are removed before
+        /// they are added, so each stays subscribed once.
         /// </summary>
         private void TaskListItem_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
+            this.MouseLeftButtonUp -= Item_MouseLeftButtonUp;
+            this.MouseDoubleClick -= Item_MouseDoubleClick;
             this.MouseLeftButtonUp += Item_MouseLeftButtonUp;
             //绑定双击事件
             this.MouseDoubleClick += Item_MouseDoubleClick;

@@ -31,6 +31,7 @@ namespace CalraNor.Views.Panels
             {
                 return null;
             }
+            if (!itemName.StartsWith("Menu")) itemName = "Menu" + itemName;
             ExpanderItem item = new ExpanderItem(isOpen);
             item.ItemTitle.Text = itemText;
             this.ItemList.Children.Add(item);
@@ -72,7 +73,7 @@ namespace CalraNor.Views.Panels
         public ExpanderItem GetExpander(string key)
         {
             // Keys are normalised to a "Menu" prefix, so "X" and "MenuX" find the same entry.
-            // Names passed to CreateItem need that prefix to be found here.
+            // CreateItem stores its names with that prefix too.
             if (!key.StartsWith("Menu")) key = "Menu" + key;
             if (!this.expanders.ContainsKey(key))
             {

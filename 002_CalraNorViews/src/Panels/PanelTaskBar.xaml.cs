@@ -243,9 +243,10 @@ namespace CalraNor.Views.Panels
                 ListTask.BorderBrush = Brushes.Gray;
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                ListTask.BorderBrush = Brushes.Gray;
+                Logger.LogError("ListTask_Drop", "Catch an exception : " + ex.Message);
             }
         }
 

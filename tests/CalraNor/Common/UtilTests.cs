@@ -50,6 +50,7 @@ namespace Tests.CalraNor.Common
         {
             Assert.Equal("1004000", TypeConstants.CONST_VALUE_MESSAGE_STATUS_NOREAD);
             Assert.Equal("1002001", TypeConstants.CONST_VALUE_SEX_WOMAN);
+            Assert.Equal("1007001", TypeConstants.CONST_VALUE_USER_STATUS_VALID);
             Assert.Equal("1234", Util.formatZero("1234", 3));
         }
 

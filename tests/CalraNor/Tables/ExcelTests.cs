@@ -21,11 +21,18 @@ namespace Tests.Tables
             Directory.Delete(dir, true);
         }
 
-        /// <summary>Records the rows handed to the batch insert; answers 0 when told to fail.</summary>
+        /// <summary>Records the rows handed to the batch insert and counts truncations; answers 0 when told to fail.</summary>
         private class RecordingDao : DaoBase
         {
             public readonly List<List<Dictionary<string, ParamBean>>> Batches = new List<List<Dictionary<string, ParamBean>>>();
             public bool Fail;
+            public int Truncations;
+
+            public override bool TruncationData()
+            {
+                Truncations++;
+                return true;
+            }
 
             public override string GetTableName()
             {
@@ -125,9 +132,10 @@ namespace Tests.Tables
             }
             RecordingDao dao = new RecordingDao { Fail = fail };
 
-            Assert.Equal(expected, ImportExcel.Instance.ImportWorkbook(workbook, null, Fields(), dao).ToString());
-            // Only a readable sheet with rows reaches the insert.
+            Assert.Equal(expected, ImportExcel.Instance.ImportWorkbook(workbook, null, Fields(), dao, true).ToString());
+            // Only a readable sheet with rows reaches the insert, and the table is emptied only then.
             Assert.Equal(expected == "SUCCESS" || expected == "DATABASE_ERROR", dao.Batches.Count == 1);
+            Assert.Equal(dao.Batches.Count, dao.Truncations);
         }
 
         [Fact]
@@ -137,8 +145,9 @@ namespace Tests.Tables
             File.WriteAllText(file, "not a workbook");
             RecordingDao dao = new RecordingDao();
 
-            Assert.Equal(ImportExcel.ImportState.FILE_ERROR, ImportExcel.Instance.ImportFile(file, null, Fields(), dao));
+            Assert.Equal(ImportExcel.ImportState.FILE_ERROR, ImportExcel.Instance.ImportFile(file, null, Fields(), dao, true));
             Assert.Empty(dao.Batches);
+            Assert.Equal(0, dao.Truncations);
         }
     }
 }

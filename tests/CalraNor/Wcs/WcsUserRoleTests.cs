@@ -103,7 +103,8 @@ namespace Tests.CalraNor.Wcs
         [Fact]
         public void UserInfoAndPassword_AsTheirPanelsSend()
         {
-            // Both panels send the row id; another user's worker number equal to it stays untouched.
+            // Both panels send the worker number, as loading does; another user whose worker number
+            // equals the row id stays untouched.
             string rowId = wcs.User.GetLoginUserId().ToString();
             Dictionary<string, ParamBean> other = new Dictionary<string, ParamBean> { { "user_id", new ParamBean(rowId) } };
             DaoUser.Instance.AddNewDataInfo(new Dictionary<string, ParamBean>(other) { { "user_password", new ParamBean("abc") } });
@@ -112,14 +113,14 @@ namespace Tests.CalraNor.Wcs
             string phone = DateTime.Now.Ticks.ToString();
             Dictionary<string, object> update = new Dictionary<string, object>
             {
-                { "workerNumber", wcs.User.GetLoginUserId() },
+                { "workerNumber", wcs.User.GetLoginUserNumber() },
                 { "userInfo", new Dictionary<string, object> { { "user_phone", phone }, { "discription", "说明" } } }
             };
             Assert.True(bool.Parse(HttpRequest.Request(HttpUrl.SET_USER_INFO_URL, update)["successful"].ToString()));
             Assert.Equal(phone, info()["user_phone"]);
 
             Func<string, bool> setPassword = password => bool.Parse(HttpRequest.Request(HttpUrl.SET_PASSWORD_URL,
-                new Dictionary<string, object> { { "workerNumber", wcs.User.GetLoginUserId().ToString() }, { "password", password } })["successful"].ToString());
+                new Dictionary<string, object> { { "workerNumber", wcs.User.GetLoginUserNumber() }, { "password", password } })["successful"].ToString());
             try
             {
                 Assert.True(setPassword("654321"));

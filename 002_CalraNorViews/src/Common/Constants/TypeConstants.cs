@@ -98,12 +98,12 @@ namespace CalraNor.Views.Common.Constants
         /// <summary>
         /// 用户状态-无效
         /// </summary>
-        public static String CONST_VALUE_USER_STATUS_INVALID = "1006" + Util.formatZero("0", 3);
+        public static String CONST_VALUE_USER_STATUS_INVALID = "1007" + Util.formatZero("0", 3);
 
         /// <summary>
         /// 用户状态-有效
         /// </summary>
-        public static String CONST_VALUE_USER_STATUS_VALID = "1006" + Util.formatZero("1", 3);
+        public static String CONST_VALUE_USER_STATUS_VALID = "1007" + Util.formatZero("1", 3);
 
         /// <summary>
         /// 持续连接状态-否

@@ -27,7 +27,7 @@ namespace CalraNor.Views.Common.Http
                 // returned as null, the same as a missing response.
                 if (result.ContainsKey("errorHttpService"))
                 {
-                    Logger.LogError(nameof(HttpRequest), "Http server error: " + result["message"]?.ToString());
+                    Logger.LogError(nameof(HttpRequest), "Http server error: " + (result.ContainsKey("message") ? result["message"] : null));
                     return null;
                 }
             }

@@ -136,7 +136,8 @@ namespace CalraNor.Views.Panels.Controls
         {
             plcIds.Clear();
             barcodes.Clear();
-            downloadList.Clear();
+            // A new list, so a download still running keeps the list it walks.
+            downloadList = new List<string>();
         }
 
         /// <summary>

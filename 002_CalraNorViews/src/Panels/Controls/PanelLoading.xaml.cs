@@ -132,6 +132,7 @@ namespace CalraNor.Views.Panels.Controls
                     {
                         DialogTools.ShowPromptDialog(LanguagesHelper.GetString("VersionPrompt", "版本过低！请升级后使用"));
                         DoOtherThreadTask(this, "Closed", null);
+                        return;
                     }
                     else
                     {
@@ -147,6 +148,7 @@ namespace CalraNor.Views.Panels.Controls
                         continue;
                     }
                     DoOtherThreadTask(this, "Closed", null); 
+                    return;
                 }
             }
         }

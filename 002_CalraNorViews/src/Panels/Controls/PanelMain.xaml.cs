@@ -129,6 +129,8 @@ namespace CalraNor.Views.Panels.Controls
         public void Init()
         {
             WorkSpaceOne.Children.Clear();
+            // The group boxes left WorkSpaceOne with the clear, so they are made again on first use.
+            groups.Clear();
             WorkSpaceTwo.Children.Clear();
             WorkSpaceThree.Children.Clear();
             mainHome.Init(this);

@@ -81,13 +81,13 @@ namespace CalraNor.Views.Panels.Controls {
                     default:
                         break;
                 }
-                AppendTextColorful(text, color);
-                // The check runs after the append, so the 101st message clears the box, message
-                // included. The counter then restarts at 1 for the next message.
+                // The check runs before the append, so the 101st message clears the box and is
+                // then shown as its first line. The counter restarts at 1 with it.
                 if (RichCount >= MAXLINES) {
                     RichTxtLogMessage.Document.Blocks.Clear();
                     RichCount = 0;
                 }
+                AppendTextColorful(text, color);
                 RichCount++;
             } catch (Exception err) {
                 Logger.LogError("AddColorLogMessage", "【MainLog】： Catch an exception : " + err.Message);

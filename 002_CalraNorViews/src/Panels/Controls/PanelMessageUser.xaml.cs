@@ -142,12 +142,11 @@ namespace CalraNor.Views.Panels.Controls
 
             Dictionary<string, object> row = item.GetItemData();
             ShowMessageInfo(row);
-            // Only unread rows call the server. The row is set to read locally afterwards, so
-            // clicking it again sends no second update until the page reloads.
+            // Only unread rows call the server. The row is set to read locally once the server
+            // confirms, so a failed update is sent again on the next click.
             if (row["mes_status"].ToString().Equals(TypeConstants.CONST_VALUE_MESSAGE_STATUS_NOREAD))
             {
                 UpdateControlStatus(row, item);
-                row["mes_status"] = TypeConstants.CONST_VALUE_MESSAGE_STATUS_READ;
             }
         }
 
@@ -170,6 +169,7 @@ namespace CalraNor.Views.Panels.Controls
                 return;
             }
 
+            row["mes_status"] = TypeConstants.CONST_VALUE_MESSAGE_STATUS_READ;
             item.TbItemType.FontWeight = FontWeights.Normal;
             item.TbItemType.Foreground = Brushes.Gray;
             noReadCount -= 1;

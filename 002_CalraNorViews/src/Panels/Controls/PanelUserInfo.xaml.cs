@@ -90,7 +90,7 @@ namespace CalraNor.Views.Panels.Controls
             userMaps.Add("discription", textRange.Text.Replace("\r\n", ""));
 
             Dictionary<string, object> maps = new Dictionary<string, object>();
-            maps.Add("workerNumber", RenbeviaParams.Instance.User.GetLoginUserId());
+            maps.Add("workerNumber", RenbeviaParams.Instance.User.GetLoginUserNumber());
             maps.Add("userInfo", userMaps);
             Dictionary<string, object> result = HttpRequest.Request(HttpUrl.SET_USER_INFO_URL, maps);
 

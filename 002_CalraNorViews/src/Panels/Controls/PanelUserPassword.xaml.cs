@@ -82,7 +82,7 @@ namespace CalraNor.Views.Panels.Controls
             }
 
             Dictionary<string, object> maps = new Dictionary<string, object>();
-            maps.Add("workerNumber", user.GetLoginUserId().ToString());
+            maps.Add("workerNumber", user.GetLoginUserNumber());
             maps.Add("password", newPassword);
             Dictionary<string, object> result = HttpRequest.Request(HttpUrl.SET_PASSWORD_URL, maps);
 

@@ -49,7 +49,8 @@ namespace CalraNor.Views.Panels.Tools
         public void SetDate(int year, int mouth, int day)
         {
 
-            PickerDateTime.SelectedDate = PickerDateTime.SelectedDate.Value.AddYears(year).AddMonths(mouth).AddDays(day);
+            // The values move the picked date, or today when none is picked.
+            PickerDateTime.SelectedDate = (PickerDateTime.SelectedDate ?? DateTime.Today).AddYears(year).AddMonths(mouth).AddDays(day);
         }
 
         public void SetDateTime(string datetime)
@@ -78,6 +79,11 @@ namespace CalraNor.Views.Panels.Tools
 
         public string GetDateTime()
         {
+            // No picked date gives an empty value, which callers take as no condition.
+            if (!PickerDateTime.SelectedDate.HasValue)
+            {
+                return "";
+            }
             string date = PickerDateTime.SelectedDate.Value.ToString();
             string hour = ComboBoxHour.Text;
             string minute = ComboBoxMinute.Text;

@@ -74,7 +74,7 @@ namespace CalraNor.Views.Tables.Table
             Dictionary<string, ComboxItemBean> select = new Dictionary<string, ComboxItemBean>();
             select.Add("", new ComboxItemBean("", LanguagesHelper.GetString("TypeAll", "全部")));
             select.Add(TypeConstants.CONST_VALUE_CONN_ALWAYS_NO, new ComboxItemBean(TypeConstants.CONST_VALUE_CONN_ALWAYS_NO, LanguagesHelper.GetString("TypeConnManual", "手动连接")));
-            select.Add(TypeConstants.CONST_VALUE_CONN_ALWAYS_YES, new ComboxItemBean(TypeConstants.CONST_VALUE_CONN_ALWAYS_YES, LanguagesHelper.GetString("TypeConnManual", "自动连接")));
+            select.Add(TypeConstants.CONST_VALUE_CONN_ALWAYS_YES, new ComboxItemBean(TypeConstants.CONST_VALUE_CONN_ALWAYS_YES, LanguagesHelper.GetString("TypeConnAuto", "自动连接")));
             return select;
         }
 
@@ -103,7 +103,7 @@ namespace CalraNor.Views.Tables.Table
             fields.Add("link_port", new TableParams("link_port", LanguagesHelper.GetString("TableLinkPort", "端口"), true, true, true, true, false, 1, ColumnType.TYPE_TEXT_BOX));
             fields.Add("link_key", new TableParams("link_key", LanguagesHelper.GetString("TableLinkKey", "Key"), true, true, true, true, false, 1, ColumnType.TYPE_TEXT_BOX));
             fields.Add("is_server", new TableParams("is_server", LanguagesHelper.GetString("TableLinkIsServer", "是否服务端"), true, true, true, true, false, 1, ColumnType.TYPE_LIST, GetLinkTypeList()));
-            fields.Add("conn_always", new TableParams("conn_always", LanguagesHelper.GetString("TableLinkIsServer", "是否重连"), true, true, true, true, false, 1, ColumnType.TYPE_LIST, GetConnTypeList()));
+            fields.Add("conn_always", new TableParams("conn_always", LanguagesHelper.GetString("TableLinkConnAlways", "是否重连"), true, true, true, true, false, 1, ColumnType.TYPE_LIST, GetConnTypeList()));
             fields.Add("is_valid", new TableParams("is_valid", LanguagesHelper.GetString("TableLinkValid", "是否有效"), true, true, true, true, false, 1, ColumnType.TYPE_LIST, GetValidTypeList()));
             fields.Add("description", new TableParams("description", LanguagesHelper.GetString("TableLinkDesc", "备注"), true, true, true, true, false, 1, ColumnType.TYPE_TEXT_BOX));
             // The Actions column takes its buttons from GetUpdateAndDeleteButton in BaseTable

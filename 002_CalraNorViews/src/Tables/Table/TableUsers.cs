@@ -251,10 +251,10 @@ namespace CalraNor.Views.Tables.Table {
                 }
 
                 //提示成功
-                this.control.SetMessage(LanguagesHelper.GetString("TableUserCantGetData", "设置用户角色成功！"), MessageLevel.LEVEL_NORMAL);
+                this.control.SetMessage(LanguagesHelper.GetString("TableUserSetRoleSuccess", "设置用户角色成功！"), MessageLevel.LEVEL_NORMAL);
 
             } catch (Exception e) {
-                this.control.SetMessage(LanguagesHelper.GetString("TableUserCantGetData", "设置用户角色发生异常！"), MessageLevel.LEVEL_ERROR);
+                this.control.SetMessage(LanguagesHelper.GetString("TableUserSetRoleFailure", "设置用户角色发生异常！"), MessageLevel.LEVEL_ERROR);
                 Logger.LogError("UserSetRole", "An exception occurs when setting user roles " + e.Message);
             }
 

@@ -43,9 +43,9 @@ namespace CalraNor.Common.Excel
         }
 
         /// <summary>
-        /// 选择文件并导入, 成功或取消时返回空字符串, 否则返回错误提示
+        /// 选择文件并导入, 成功或取消时返回空字符串, 否则返回错误提示; truncate 时插入前先清空表
         /// </summary>
-        public string ExcelImport(OpenFileDialog dialog, ITable table, Dictionary<string, TableParams> fields, DaoBase dao)
+        public string ExcelImport(OpenFileDialog dialog, ITable table, Dictionary<string, TableParams> fields, DaoBase dao, bool truncate = false)
         {
             dialog.Filter = "Excel(*.xlsx;*.xls)|*.xlsx;*.xls";
             dialog.Multiselect = false;
@@ -53,7 +53,7 @@ namespace CalraNor.Common.Excel
             {
                 return string.Empty;
             }
-            switch (ImportFile(dialog.FileName, table, fields, dao))
+            switch (ImportFile(dialog.FileName, table, fields, dao, truncate))
             {
                 case ImportState.SUCCESS:
                     return string.Empty;
@@ -73,7 +73,7 @@ namespace CalraNor.Common.Excel
         /// <summary>
         /// 读取Excel文件(xls或xlsx)并导入
         /// </summary>
-        internal ImportState ImportFile(string fileName, ITable table, Dictionary<string, TableParams> fields, DaoBase dao)
+        internal ImportState ImportFile(string fileName, ITable table, Dictionary<string, TableParams> fields, DaoBase dao, bool truncate = false)
         {
             IWorkbook workbook;
             try
@@ -88,13 +88,13 @@ namespace CalraNor.Common.Excel
                 Logger.LogError("ExcelImport", "Read " + fileName + " error: " + ex.Message);
                 return ImportState.FILE_ERROR;
             }
-            return ImportWorkbook(workbook, table, fields, dao);
+            return ImportWorkbook(workbook, table, fields, dao, truncate);
         }
 
         /// <summary>
-        /// 导入第一个工作表: 表格的DoImportChecked检查后批量插入, 主键列和空单元格不插入
+        /// 导入第一个工作表: 表格的DoImportChecked检查后(truncate 时清空表)批量插入, 主键列和空单元格不插入
         /// </summary>
-        internal ImportState ImportWorkbook(IWorkbook workbook, ITable table, Dictionary<string, TableParams> fields, DaoBase dao)
+        internal ImportState ImportWorkbook(IWorkbook workbook, ITable table, Dictionary<string, TableParams> fields, DaoBase dao, bool truncate = false)
         {
             DataTable data = ReadSheet(workbook.NumberOfSheets > 0 ? workbook.GetSheetAt(0) : null, fields, dao.GetIdColumn());
             if (data == null)
@@ -134,6 +134,10 @@ namespace CalraNor.Common.Excel
                     }
                 }
                 list.Add(maps);
+            }
+            if (truncate && !dao.TruncationData())
+            {
+                return ImportState.DATABASE_ERROR;
             }
             return dao.BatchAddData(list) > 0 ? ImportState.SUCCESS : ImportState.DATABASE_ERROR;
         }

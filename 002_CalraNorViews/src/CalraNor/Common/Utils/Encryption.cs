@@ -27,14 +27,15 @@ namespace CalraNor.Common.Utils
         }
 
         /// <summary>
-        /// 生成Key(随机密码)
+        /// 生成Key(随机密码), 8个ASCII字符, 可直接用于EncryptString
         /// </summary>
         /// <returns>生成的随机密码</returns>
         public static string GenerateKey()
         {
             using (DESCryptoServiceProvider desCrypto = (DESCryptoServiceProvider)DESCryptoServiceProvider.Create())
             {
-                return Encoding.ASCII.GetString(desCrypto.Key);
+                // Base64 keeps every random bit in ASCII; its first 8 characters carry 48 of them.
+                return Convert.ToBase64String(desCrypto.Key).Substring(0, 8);
             }
         }
 

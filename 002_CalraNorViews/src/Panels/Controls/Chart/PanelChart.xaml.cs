@@ -52,8 +52,8 @@ namespace CalraNor.Views.Panels.Controls.Chart
         private String Digit;
 
         /// <summary>
-        /// Y range of the last data set passed to SetChartData. It is shared by all series, so each
-        /// new series replaces the range left by the previous one.
+        /// Y range of the last data set passed to SetChartData for a series on the primary Y axis.
+        /// Series on the secondary axis leave it alone.
         /// </summary>
         private decimal miny = 0;
 
@@ -226,7 +226,7 @@ namespace CalraNor.Views.Panels.Controls.Chart
                     firstKey = currentKey;
                 }
                 // Int32.Parse throws for decimals or out-of-range numbers that pass IsNumber. The
-                // exception is caught by Init's handler, or escapes from the click handlers.
+                // exception is caught by Init's handler or by the column click handlers.
                 int v = Int32.Parse(value);
                 if (!Points.ContainsKey(currentKey.ToString()))
                 {
@@ -274,9 +274,9 @@ namespace CalraNor.Views.Panels.Controls.Chart
                     }
                     else
                     {
-                        // Keys are display names while the check uses raw column names, so two
-                        // columns sharing a display name make Add throw.
-                        if (!Points.ContainsKey(key))
+                        // Keys are display names, so a second column with the same display name
+                        // is skipped.
+                        if (!Points.ContainsKey(GetValueByName(key, field)))
                         {
                             Object obj = row[key];
                             if (!Util.IsNumber(obj.ToString()))
@@ -342,10 +342,14 @@ namespace CalraNor.Views.Panels.Controls.Chart
       
         /// <summary>
         /// Skips empty data sets and data sets whose values are all zero, so no series is created
-        /// for them.
+        /// for them; an existing series of that name is emptied instead.
         /// </summary>
         private void DoUpdateSeries(Dictionary<Object,int> points,String name)
         {
+            if (this.ChartAttMed.Series.FindByName(name) != null)
+            {
+                ClearChart(name);
+            }
             if (points.Count <= 0)
             {
                 return;
@@ -367,7 +371,7 @@ namespace CalraNor.Views.Panels.Controls.Chart
             try
             {
                 // The first series uses the primary Y axis and every later one the secondary axis.
-                // Only the primary axis range is set here.
+                // Only the primary axis range is set by SetChartData.
                 if (this.ChartAttMed.Series.FindByName(strKey) == null)
                 {
                     Series series = new Series(strKey);
@@ -414,11 +418,15 @@ namespace CalraNor.Views.Panels.Controls.Chart
                 {
                     ChartAttMed.Series[seriesName].Points.AddXY(item.Key, item.Value);
                 }
-                SetXYValue(data);
-                ChartAttMed.ChartAreas["ChartArea1"].AxisY.Maximum = Convert.ToDouble(maxy);
-                ChartAttMed.ChartAreas["ChartArea1"].AxisY.Minimum = Convert.ToDouble(miny);
-                // Example: a range of 0..100 with YInterval 5 gives a tick every 20.
-                ChartAttMed.ChartAreas["ChartArea1"].AxisY.Interval = Convert.ToDouble((maxy - miny) / YInterval);
+                // Only a series on the primary axis sizes it; later series use the secondary axis.
+                if (ChartAttMed.Series[seriesName].YAxisType == AxisType.Primary)
+                {
+                    SetXYValue(data);
+                    ChartAttMed.ChartAreas["ChartArea1"].AxisY.Maximum = Convert.ToDouble(maxy);
+                    ChartAttMed.ChartAreas["ChartArea1"].AxisY.Minimum = Convert.ToDouble(miny);
+                    // Example: a range of 0..100 with YInterval 5 gives a tick every 20.
+                    ChartAttMed.ChartAreas["ChartArea1"].AxisY.Interval = Convert.ToDouble((maxy - miny) / YInterval);
+                }
             }
             catch (Exception ex)
             {
@@ -826,7 +834,14 @@ namespace CalraNor.Views.Panels.Controls.Chart
                 // button text.
                 currentYColumn = button.Name;
                 YTitle = button.Content.ToString();
-                CreatePoint(seriesNames);
+                try
+                {
+                    CreatePoint(seriesNames);
+                }
+                catch (Exception ex)
+                {
+                    Logger.LogError("SelectYColumn", "切换Y轴字段出错：" + ex.Message);
+                }
             }
         }
 
@@ -837,7 +852,14 @@ namespace CalraNor.Views.Panels.Controls.Chart
                 RadioButton button = sender as RadioButton;
                 currentXColumn = button.Name; 
                 XTitle = button.Content.ToString();
-                CreatePoint(seriesNames);
+                try
+                {
+                    CreatePoint(seriesNames);
+                }
+                catch (Exception ex)
+                {
+                    Logger.LogError("SelectXColumn", "切换X轴字段出错：" + ex.Message);
+                }
             }
         }
     }

@@ -95,6 +95,7 @@ namespace CalraNor.Views.Panels.Controls.Operater {
                         break;
                     case "Clear":
                         this.RichTxtBoxControlMessage.Document.Blocks.Clear();
+                        logLineCount = 0;
                         break;
                 }
             }

@@ -49,8 +49,14 @@ namespace CalraNor.Views.Panels.Controls.Operater
             if (tu != null && tu.Connect())
             {
                 // exit goes out while the session is still open, before Shutdown; clearing tu lets
-                // the next connect build a fresh TelnetUtil.
-                tu.Send("exit");
+                // the next connect build a fresh TelnetUtil. A failed exit still shuts down.
+                try
+                {
+                    tu.Send("exit");
+                } catch (Exception)
+                {
+                    MessageShow("发送失败:exit");
+                }
                 tu.Shutdown();
                 tu = null;
             } else
@@ -104,6 +110,11 @@ namespace CalraNor.Views.Panels.Controls.Operater
                 try
                 {
                     MessageShow("正在连接。。。");
+                    // A dropped earlier session is shut down before it is replaced.
+                    if (tu != null)
+                    {
+                        tu.Shutdown();
+                    }
                     // int.Parse throws for digits outside the int range; the catch below shows
                     // that message.
                     tu = new TelnetUtil(ip, int.Parse(port));

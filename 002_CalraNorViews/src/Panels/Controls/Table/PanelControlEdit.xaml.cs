@@ -57,6 +57,7 @@ namespace CalraNor.Views.Panels.Controls.Table
         {
             InitializeComponent();
             this.manage = manage;
+            this.id = id;
 			// The tab name is "Edit" plus the panel name. BtnNo closes the item by this name.
 			name += manage.GetControl().GetPanelName();
             header += manage.GetControl().GetHeader();
@@ -92,8 +93,7 @@ namespace CalraNor.Views.Panels.Controls.Table
         public void InitValue(DataRowView row)
         {
             // The record key is read from an "id" column first, then from "ID". If the fields have
-            // neither, id stays null and DoUpdateItem returns the empty-id prompt without touching
-            // the database.
+            // neither, id keeps the one given to the constructor.
             if (manage.GetFields().ContainsKey("id"))
             {
                 id = row["id"].ToString();
@@ -222,8 +222,7 @@ namespace CalraNor.Views.Panels.Controls.Table
         {
             if (manage != null)
             {
-                // Uses the id captured in InitValue. If InitValue never ran, id is null and the
-                // user sees the empty-id prompt.
+                // Uses the id from the constructor, or the one InitValue read from the row.
                 TbNotice.Text = DoUpdateItem(itemManager.GetItems(), id);
                 manage.Refresh();
             }

@@ -72,14 +72,13 @@ namespace CalraNor.Views.Panels.Controls.Table
                 }
                 GridInfo.RowDefinitions.Add(rd);
             }
-            // Stores the index itself, while CreateColumn stores index + 1, so the two counters
-            // are not kept the same way.
+            // Stores the index itself, as CreateColumn does.
             rowCount = rowIndex;
         }
 
         /// <summary>
         /// Adds columns until columnIndex is covered; a negative width keeps the default width.
-        /// Starting from -1 with index 3, it adds 4 columns and stores 4.
+        /// Starting from -1 with index 3, it adds 4 columns and stores 3.
         /// </summary>
         private void CreateColumn(int columnIndex, double width)
         {
@@ -97,7 +96,7 @@ namespace CalraNor.Views.Panels.Controls.Table
                 }
                 GridInfo.ColumnDefinitions.Add(rd);
             }
-            columnCount = columnIndex + 1;
+            columnCount = columnIndex;
         }
 
         /// <summary>

@@ -122,12 +122,15 @@ namespace CalraNor.Views.Panels.Controls.Print.Render
                         continue;
                     }
 
-                    // A missing key leaves no cell at all rather than an empty one, so later cells
-                    // in that row shift left.
-                    if (rowData.ContainsKey(param.FieldName))
+                    // A missing key or a null value gives an empty cell, so later cells in that row
+                    // stay under their headers.
+                    if (rowData.ContainsKey(param.FieldName) && rowData[param.FieldName] != null)
                     {
-                        // A key present with a null value throws here.
                         tableTemplate.CreateCell(row, rowData[param.FieldName].ToString());
+                    }
+                    else
+                    {
+                        tableTemplate.CreateCell(row, "");
                     }
                 }
 

@@ -339,17 +339,16 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
         /// </summary>
         public void RefreshAll()
         {
-            // The count is read before the group, having and keyword are cleared, and Refresh
-            // queues its work before those fields are reset. The background query may therefore
-            // still see the old group, having or keyword.
+            // The group, having and keyword are cleared before Refresh queues its work, so the
+            // background query sees none of the old filters.
             currentPage = 1;
             maps = null;
             dataCount = 0;
-            Refresh();
-            CurrentCount();
             group = null;
             having = null;
             keyword = null;
+            Refresh();
+            CurrentCount();
         }
 
         public void LoadDateCondition()
@@ -620,6 +619,12 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
                 DialogTools.ShowNoPermissionDialog();
                 return;
             }
+            // The running worker still reads the conditions, so they are left alone until it ends.
+            if (isActionNow)
+            {
+                DialogTools.ShowPromptDialog(CalraNor.Common.Utils.LanguagesHelper.GetString("TableQueryingAndWait", "正在查询， 请稍后再试！"));
+                return;
+            }
             try
             {
                 control.SetMessage(LanguagesHelper.GetString("TableQuerying", "正在查询。。。"), MessageLevel.LEVEL_NORMAL);
@@ -834,29 +839,17 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
                 control.SetMessage(LanguagesHelper.GetString("TableImporting", "正在导入。。。"), MessageLevel.LEVEL_NORMAL);
                 OpenFileDialog dialog_ = new OpenFileDialog();
                 ImportExcel excel = ImportExcel.Instance;
-                // Truncation happens before the file dialog opens, so cancelling the import
-                // afterwards still leaves the table empty. If the user declines the confirmation,
-                // the import appends to the existing data.
+                // The table is emptied only once a file is chosen, read and checked, right before
+                // its rows go in; a failed truncation stops the import. If the user declines the
+                // confirmation, the import appends to the existing data.
+                bool truncate = false;
                 if (isImportTrunction)
                 {
                     DialogResult result = DialogTools.ShowConfirmDialog(CalraNor.Common.Utils.LanguagesHelper.GetString("TableImportPrompt", "是否清空数据！为了您的数据安全，建议先导出备份"), DialogTypes.OK_CACEL);
-                    if (result == DialogResult.OK)
-                    {
-                        bool empty = dao.TruncationData();
-                        if (empty)
-                        {
-                            control.SetMessage(CalraNor.Common.Utils.LanguagesHelper.GetString("TableCleanSuccess", "清空数据成功。。。！"), MessageLevel.LEVEL_NORMAL);
-                        }
-                        else
-                        {
-                            DialogTools.ShowPromptDialog(CalraNor.Common.Utils.LanguagesHelper.GetString("TableOperationDatabaseError", "执行数据库操作发生错误, 操作取消!"));
-                            control.SetMessage(CalraNor.Common.Utils.LanguagesHelper.GetString("TableOperationDatabaseError", "执行数据库操作发生错误, 操作取消!"), MessageLevel.LEVEL_ERROR);
-                            return;
-                        }
-                    }
+                    truncate = result == DialogResult.OK;
                 }
                 PanelControl panel = control as PanelControl;
-                string resultMsg = excel.ExcelImport(dialog_, panel.table, this.fields, dao);
+                string resultMsg = excel.ExcelImport(dialog_, panel.table, this.fields, dao, truncate);
                 // RefreshAll drops the filters so the count and pages cover the imported data.
                 this.RefreshAll();
                 control.SetMessage(resultMsg, MessageLevel.LEVEL_NORMAL);
@@ -878,12 +871,12 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
         private List<Dictionary<string, object>> GetPrintData()
         {
             List<Dictionary<string, object>> mapList;
-            // OK prints only the rows of the current page and needs a page to have been loaded;
-            // Cancel fetches every row that matches the current filters.
+            // OK prints only the rows of the current page, none when no page is loaded; Cancel
+            // fetches every row that matches the current filters.
             DialogResult result = DialogTools.ShowConfirmDialog(LanguagesHelper.GetString("TableExportOnlyCurrent", "仅导出当前页数据？"), DialogTypes.OK_CACEL);
             if (result == DialogResult.OK)
             {
-                mapList = page.pageData;
+                mapList = page == null ? null : page.pageData;
             }
             else
             {
