@@ -147,9 +147,8 @@ namespace FilterTool.ViewModels
         {
             var tabRegion = _region.Regions[RegionNames.MainTabRegion];
 
-            // True for any non-null source; removal then relies on OriginalSource being the tab's
-            // view.
-            if (args.OriginalSource is object)
+            // Removal relies on OriginalSource being the tab's view.
+            if (args.OriginalSource != null)
             {
                 tabRegion.Deactivate(args.OriginalSource);
                 tabRegion.Remove(args.OriginalSource);
