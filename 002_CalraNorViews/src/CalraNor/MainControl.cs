@@ -186,18 +186,18 @@ namespace CalraNor
         {
             this.mainWindow.Close();
         }
-        int i = 0;
+        int titleClickCount = 0;
         private void TitleBar_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            i++;
+            titleClickCount++;
             // A new timer is created on every mouse-down. Only the one that ticks first matters,
             // since any tick resets the counter to zero.
             DispatcherTimer timer = new DispatcherTimer();
-            timer.Interval = new TimeSpan(0, 0, 0, 0, 300); ;
+            timer.Interval = new TimeSpan(0, 0, 0, 0, 300);
             timer.Tick += (s, e1) =>
             {
                 timer.IsEnabled = false;
-                i = 0;
+                titleClickCount = 0;
 
             };
             timer.IsEnabled = true;
@@ -206,10 +206,10 @@ namespace CalraNor
             // maximize, so a double click on the title text acts like the maximize button. The
             // timer started by each click resets the counter, so two clicks further apart never
             // pair up.
-            if (i % 2 == 0)
+            if (titleClickCount % 2 == 0)
             {
                 timer.IsEnabled = false;
-                i = 0;
+                titleClickCount = 0;
                 this.mainWindow.WindowState = this.mainWindow.WindowState == WindowState.Maximized ? WindowState.Normal : WindowState.Maximized;
             }
     }
@@ -242,19 +242,19 @@ namespace CalraNor
             return PanelShortcut;
         }
 
-        int TopA = 0;
-        int LeftA = 0;
+        int cascadeTop = 0;
+        int cascadeLeft = 0;
 
         private void SetWindowPosition(WindowControl w)
         {   
             w.WindowStartupLocation = WindowStartupLocation.Manual;
-            w.Left = this.PanelNaviga.ActualWidth + LeftA;
+            w.Left = this.PanelNaviga.ActualWidth + cascadeLeft;
             // The fixed 25 adds to the heights of the three top bars. Each new window is then
             // shifted by the running offset, for example 0, 10, 20, so new windows cascade down
             // and to the right.
-            w.Top = this.PanelMenu.ActualHeight + this.PanelShortcuts.ActualHeight + this.PanelTools.ActualHeight + 25 + TopA;
-            LeftA += 10 ;
-            TopA += 10;
+            w.Top = this.PanelMenu.ActualHeight + this.PanelShortcuts.ActualHeight + this.PanelTools.ActualHeight + 25 + cascadeTop;
+            cascadeLeft += 10 ;
+            cascadeTop += 10;
         }
 
         private void DoOtherThreadTask(UIElement element, string key, string value)
@@ -369,7 +369,7 @@ namespace CalraNor
         public void SetOpenOrder()
         {
             // The cascade restarts from zero, and every owned window is placed again and shown.
-            LeftA = TopA = 0;
+            cascadeLeft = cascadeTop = 0;
 
             foreach (WindowControl w in this.mainWindow.OwnedWindows)
             {
@@ -381,7 +381,7 @@ namespace CalraNor
 
         public void SetOpenCenter()
         {
-            LeftA = TopA = 0;
+            cascadeLeft = cascadeTop = 0;
             foreach (WindowControl w in this.mainWindow.OwnedWindows)
             {
                 w.WindowStartupLocation = WindowStartupLocation.CenterOwner;
@@ -448,7 +448,7 @@ namespace CalraNor
             try
             {
                 win.TitleBar.WindowIcon.Width = 12;
-                win.TitleBar.WindowIcon.Source = new BitmapImage(new Uri(@"pack://SiteOfOrigin:,,,/Resources/ico_menu.ico", UriKind.RelativeOrAbsolute)); ;
+                win.TitleBar.WindowIcon.Source = new BitmapImage(new Uri(@"pack://SiteOfOrigin:,,,/Resources/ico_menu.ico", UriKind.RelativeOrAbsolute));
             }
             catch (Exception exp)
             {
@@ -701,11 +701,11 @@ namespace CalraNor
             // This undoes one cascade step so the next window opens where the closed one stood.
             // The offsets are clamped at zero, so closing more windows than were opened cannot
             // make the positions go negative.
-            LeftA -= 10;
-            TopA -= 10;
-            if (LeftA < 0 || TopA < 0)
+            cascadeLeft -= 10;
+            cascadeTop -= 10;
+            if (cascadeLeft < 0 || cascadeTop < 0)
             {
-                LeftA = TopA = 0;
+                cascadeLeft = cascadeTop = 0;
             }
         }
 

@@ -48,71 +48,71 @@ namespace CalraNor.Views.Common.Constants
         /// <summary>
         /// 性别-男
         /// </summary>
-        public static String CONST_VALUE_SEX_MAN = "1002" + Util.formatZero("0", 3);
+        public static String CONST_VALUE_SEX_MAN = CONST_SEX + Util.formatZero("0", 3);
 
         /// <summary>
         /// 性别-女
         /// </summary>
-        public static String CONST_VALUE_SEX_WOMAN = "1002" + Util.formatZero("1", 3);
+        public static String CONST_VALUE_SEX_WOMAN = CONST_SEX + Util.formatZero("1", 3);
 
         /// <summary>
         /// 状态-无效
         /// </summary>
-        public static String CONST_VALUE_STATUS_INVALID = "1003" + Util.formatZero("0", 3);
+        public static String CONST_VALUE_STATUS_INVALID = CONST_STATUS + Util.formatZero("0", 3);
 
         /// <summary>
         /// 状态-有效
         /// </summary>
-        public static String CONST_VALUE_STATUS_VALID = "1003" + Util.formatZero("1", 3);
+        public static String CONST_VALUE_STATUS_VALID = CONST_STATUS + Util.formatZero("1", 3);
 
         /// <summary>
         /// 消息状态-未读
         /// </summary>
-        public static String CONST_VALUE_MESSAGE_STATUS_NOREAD = "1004" + Util.formatZero("0", 3);
+        public static String CONST_VALUE_MESSAGE_STATUS_NOREAD = CONST_MESSAGE_STATUS + Util.formatZero("0", 3);
 
         /// <summary>
         /// 消息状态-已读
         /// </summary>
-        public static String CONST_VALUE_MESSAGE_STATUS_READ = "1004" + Util.formatZero("1", 3);
+        public static String CONST_VALUE_MESSAGE_STATUS_READ = CONST_MESSAGE_STATUS + Util.formatZero("1", 3);
 
         /// <summary>
         /// 可编辑状态-否
         /// </summary>
-        public static String CONST_VALUE_IS_EDIT_NO = "1005" + Util.formatZero("0", 3);
+        public static String CONST_VALUE_IS_EDIT_NO = CONST_IS_EDIT + Util.formatZero("0", 3);
 
         /// <summary>
         /// 可编辑状态-是
         /// </summary>
-        public static String CONST_VALUE_IS_EDIT_YES = "1005" + Util.formatZero("1", 3);
+        public static String CONST_VALUE_IS_EDIT_YES = CONST_IS_EDIT + Util.formatZero("1", 3);
 
         /// <summary>
         /// 连接类型-客户端
         /// </summary>
-        public static String CONST_VALUE_LINK_TYPE_CLIENT = "1006" + Util.formatZero("0", 3);
+        public static String CONST_VALUE_LINK_TYPE_CLIENT = CONST_LINK_TYPE + Util.formatZero("0", 3);
 
         /// <summary>
         /// 连接类型-服务端
         /// </summary>
-        public static String CONST_VALUE_LINK_TYPE_SERVER = "1006" + Util.formatZero("1", 3);
+        public static String CONST_VALUE_LINK_TYPE_SERVER = CONST_LINK_TYPE + Util.formatZero("1", 3);
 
         /// <summary>
         /// 用户状态-无效
         /// </summary>
-        public static String CONST_VALUE_USER_STATUS_INVALID = "1007" + Util.formatZero("0", 3);
+        public static String CONST_VALUE_USER_STATUS_INVALID = CONST_USER_STATUS + Util.formatZero("0", 3);
 
         /// <summary>
         /// 用户状态-有效
         /// </summary>
-        public static String CONST_VALUE_USER_STATUS_VALID = "1007" + Util.formatZero("1", 3);
+        public static String CONST_VALUE_USER_STATUS_VALID = CONST_USER_STATUS + Util.formatZero("1", 3);
 
         /// <summary>
         /// 持续连接状态-否
         /// </summary>
-        public static String CONST_VALUE_CONN_ALWAYS_NO = "1008" + Util.formatZero("0", 3);
+        public static String CONST_VALUE_CONN_ALWAYS_NO = CONST_CONN_ALWAYS + Util.formatZero("0", 3);
 
         /// <summary>
         /// 持续连接状态-是
         /// </summary>
-        public static String CONST_VALUE_CONN_ALWAYS_YES = "1008" + Util.formatZero("1", 3);
+        public static String CONST_VALUE_CONN_ALWAYS_YES = CONST_CONN_ALWAYS + Util.formatZero("1", 3);
     }
 }

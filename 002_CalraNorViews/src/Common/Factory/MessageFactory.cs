@@ -44,12 +44,12 @@ namespace CalraNor.Views.Common.Factory
                 // Nothing is delivered if the insert reports no rows.
                 if (rows > 0)
                 {
-                    Dictionary<string, ParamBean> map2 = new Dictionary<string, ParamBean>();                   
+                    Dictionary<string, ParamBean> condition = new Dictionary<string, ParamBean>();                   
                     // 消息类型获取角色（管理员角色可以直接接受所有类型）
-                    map2.Add("type_id", new ParamBean(type));
+                    condition.Add("type_id", new ParamBean(type));
                     // Roles are found by matching type_id. When there are no matches, the method
                     // returns quietly, and the message row stays saved with no recipients.
-                    var roleMsgTypeList = DaoRoleMessageType.Instance.GetAllData(map2, null, null, null, null, false);
+                    var roleMsgTypeList = DaoRoleMessageType.Instance.GetAllData(condition, null, null, null, null, false);
                     if (roleMsgTypeList == null)
                     {
                         return;                        
@@ -64,31 +64,31 @@ namespace CalraNor.Views.Common.Factory
                         return;
                     }
                     // 角色转用户
-                    map2.Clear();
+                    condition.Clear();
                     // The collected role ids are passed as one list parameter, so all matching
                     // users come back in a single query.
-                    map2.Add("role_id", new ParamBean(roleids, ParamTypes.TYPE_LIST));
-                    var roleList = DaoRoleUser.Instance.GetAllData(map2, null, null, null, null, false);
+                    condition.Add("role_id", new ParamBean(roleids, ParamTypes.TYPE_LIST));
+                    var roleList = DaoRoleUser.Instance.GetAllData(condition, null, null, null, null, false);
                     if (roleList == null || roleList.Count <1)
                     {
                         return;
                     }
                     // 查询消息对象ID
-                    map2.Clear();
+                    condition.Clear();
                     // The insert returns only a row count, so the new row's id is read back
                     // through its generated number.
-                    map2.Add("mes_number", new ParamBean(mNumber));
-                    var mList = DaoMessage.Instance.GetAllData(map2, null, null, null, null, false);
+                    condition.Add("mes_number", new ParamBean(mNumber));
+                    var mList = DaoMessage.Instance.GetAllData(condition, null, null, null, null, false);
                     var mInfo = new List<Dictionary<string, ParamBean>>();
                     foreach (var item in roleList)
                     {
-                        Dictionary<string, ParamBean> m_event = new Dictionary<string, ParamBean>();
-                        m_event.Add("user_id", new ParamBean(item["user_id"]));
-                        m_event.Add("mes_id", new ParamBean(mList[0]["id"]));
-                        m_event.Add("mes_status", new ParamBean(TypeConstants.CONST_VALUE_MESSAGE_STATUS_NOREAD));
+                        Dictionary<string, ParamBean> messageUser = new Dictionary<string, ParamBean>();
+                        messageUser.Add("user_id", new ParamBean(item["user_id"]));
+                        messageUser.Add("mes_id", new ParamBean(mList[0]["id"]));
+                        messageUser.Add("mes_status", new ParamBean(TypeConstants.CONST_VALUE_MESSAGE_STATUS_NOREAD));
                         // Delivery rows take the current clock time, not the date passed in.
-                        m_event.Add("create_time", new ParamBean(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
-                        mInfo.Add(m_event);
+                        messageUser.Add("create_time", new ParamBean(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
+                        mInfo.Add(messageUser);
                     }
                     // 保存数据
                     DaoMessageUser.Instance.BatchAddData(mInfo, 500, 1000);

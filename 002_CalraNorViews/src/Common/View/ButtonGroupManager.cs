@@ -292,25 +292,25 @@ namespace CalraNor.Views.Common.View
             // The inner DockPanel stacks the begin picker above the end picker.
             DockPanel dockPanel = new DockPanel();
             // 开始时间
-            PanelDataTime dataTime1 = new PanelDataTime
+            PanelDataTime beginPicker = new PanelDataTime
             {
                 Name = $"Begin{name}"
             };
             //结束时间
-            PanelDataTime dataTime2 = new PanelDataTime
+            PanelDataTime endPicker = new PanelDataTime
             {
                 Name = $"End{name}",
                 Margin = new Thickness(0, 5, 0, 0)
             };
             // The end picker defaults to 23:59:59 so that a range covers the whole of its final
             // day.
-            dataTime2.SetTime(23, 59, 59);
+            endPicker.SetTime(23, 59, 59);
             // 停靠布局
-            DockPanel.SetDock(dataTime1, Dock.Top);
-            DockPanel.SetDock(dataTime2, Dock.Bottom);
+            DockPanel.SetDock(beginPicker, Dock.Top);
+            DockPanel.SetDock(endPicker, Dock.Bottom);
             // 加入时间
-            dockPanel.Children.Add(dataTime1);
-            dockPanel.Children.Add(dataTime2);
+            dockPanel.Children.Add(beginPicker);
+            dockPanel.Children.Add(endPicker);
             // 停靠布局
             DockPanel.SetDock(block, Dock.Top);
             DockPanel.SetDock(dockPanel, Dock.Bottom);
@@ -322,10 +322,10 @@ namespace CalraNor.Views.Common.View
 
             // Index 0 is always the begin picker and index 1 the end picker. SetDateTime and
             // GetDateTime rely on this order.
-            PanelDataTime[] pdts = new PanelDataTime[] { dataTime1, dataTime2 };
+            PanelDataTime[] pickers = new PanelDataTime[] { beginPicker, endPicker };
             // 加入缓存以供更新
-            this.datetimes.Add(name, pdts);
-            return pdts;
+            this.datetimes.Add(name, pickers);
+            return pickers;
         }
 
         /// <summary>

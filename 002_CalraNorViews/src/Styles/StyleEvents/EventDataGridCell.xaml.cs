@@ -25,7 +25,7 @@ namespace CalraNor.Views.Styles.StyleEvents
                 return;
             }
             //根据这个右键菜单对象获取到该菜单绑定的dataGridCell这个单元格对象
-            UIElement element = ContextMenuService.GetPlacementTarget(LogicalTreeHelper.GetParent(sender as MenuItem));
+            UIElement element = ContextMenuService.GetPlacementTarget(LogicalTreeHelper.GetParent(menu));
             // The menu item's logical parent is the ContextMenu. Its placement target is the
             // TextBlock that the template attaches the menu to.
             if (element == null)
@@ -36,10 +36,10 @@ namespace CalraNor.Views.Styles.StyleEvents
             //根据这个右键菜单对象获取到该菜单绑定的TextBlock这个文本对象
             TextBlock lab = element as TextBlock;
             //根据这个文本对象获取到它的模板父容器，即所在的单元格
-            DataGridCell DataGridCellObj = lab.TemplatedParent as DataGridCell;
+            DataGridCell cell = lab.TemplatedParent as DataGridCell;
             // The TextBlock is the root of the cell template, so its TemplatedParent is the
             // DataGridCell itself.
-            if (DataGridCellObj == null)
+            if (cell == null)
             {
                 Items.DialogTools.ShowPromptDialog(LanguagesHelper.GetString("CopyFailed", "复制失败"));
                 return;
@@ -47,15 +47,15 @@ namespace CalraNor.Views.Styles.StyleEvents
             //往剪贴板设置文本框中的内容
             try
             {
-                if (DataGridCellObj.Content is TextBlock)
+                if (cell.Content is TextBlock)
                 {
-                    TextBlock textBlock = DataGridCellObj.Content as TextBlock;
+                    TextBlock textBlock = cell.Content as TextBlock;
                     Clipboard.SetDataObject(textBlock.Text);
                 }
-                else if (DataGridCellObj.Content is ContentPresenter)
+                else if (cell.Content is ContentPresenter)
                 {
-                    ContentPresenter textBlock = DataGridCellObj.Content as ContentPresenter;
-                    BindingExpressionBase expression = textBlock.BindingGroup.BindingExpressions[0];
+                    ContentPresenter presenter = cell.Content as ContentPresenter;
+                    BindingExpressionBase expression = presenter.BindingGroup.BindingExpressions[0];
                     if(expression == null)
                     {
                         Items.DialogTools.ShowPromptDialog(LanguagesHelper.GetString("CopyFailed", "复制失败"));

@@ -36,10 +36,10 @@ namespace CalraNor.Services.NetClient.Tools
             string ret = "none";
             try
             {
-                JToken ageToken = jsonObj[elementName];
-                if (ageToken != null)
+                JToken token = jsonObj[elementName];
+                if (token != null)
                 {
-                    ret = ageToken.ToString();
+                    ret = token.ToString();
                 }
             }
             catch (Exception e)
