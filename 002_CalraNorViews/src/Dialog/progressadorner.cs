@@ -12,7 +12,7 @@ namespace CalraNor.Views.Dialog
     {
         private VisualCollection _visualCollection;
         private LoadingDialog dialog;
-        private DockPanel _canvas;
+        private DockPanel _maskPanel;
 
         public ProgressAdorner(UIElement adornedElement, string message) : base(adornedElement)
         {
@@ -25,12 +25,12 @@ namespace CalraNor.Views.Dialog
                 HorizontalAlignment = HorizontalAlignment.Center
             };
             dialog.SetMessage(message);
-            _canvas = new DockPanel();
+            _maskPanel = new DockPanel();
 
             // This is the same #AA000000 shade as MaskDialog.
-            _canvas.Background = new BrushConverter().ConvertFromString("#AA000000") as Brush;
-            _canvas.Children.Add(dialog);
-            _visualCollection.Add(_canvas);
+            _maskPanel.Background = new BrushConverter().ConvertFromString("#AA000000") as Brush;
+            _maskPanel.Children.Add(dialog);
+            _visualCollection.Add(_maskPanel);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace CalraNor.Views.Dialog
         {
             // The panel is stretched over the whole adorned area so the mask covers it and the
             // dialog centres inside it.
-            _canvas.Arrange(new Rect(finalSize));
+            _maskPanel.Arrange(new Rect(finalSize));
             return base.ArrangeOverride(finalSize);
         }
     }

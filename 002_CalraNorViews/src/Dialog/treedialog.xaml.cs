@@ -17,8 +17,8 @@ namespace CalraNor.Views.Dialog
     /// </summary>
     public partial class TreeDialog : UserControl
     {
-        private System.Collections.Generic.IList<TreeModel> _itemsSourceData;
-        public System.Collections.Generic.IList<TreeModel> ItemsSourceData
+        private IList<TreeModel> _itemsSourceData;
+        public IList<TreeModel> ItemsSourceData
         {
             get => _itemsSourceData;
             set
@@ -31,7 +31,7 @@ namespace CalraNor.Views.Dialog
             }
         }
         //将选中的子节点的选中状态设置成TRUE
-        public int SetCheckedById(string id, System.Collections.Generic.IList<TreeModel> treeList)
+        public int SetCheckedById(string id, IList<TreeModel> treeList)
         {
             // Depth-first search that checks only the first node whose Id matches and then stops.
             // Returns 1 if a node was found, 0 otherwise.

@@ -90,12 +90,12 @@ namespace CalraNor.Views.Items
                 {
                     // The confirm payload must be object[] { message, DialogTypes }. Any other
                     // value returns without showing a dialog.
-                    object[] c = value as object[];
-                    if (c == null)
+                    object[] confirmArgs = value as object[];
+                    if (confirmArgs == null)
                     {
                         return;
                     }
-                    CreateConfirmDialog(c[0].ToString(), (DialogTypes)c[1]);
+                    CreateConfirmDialog(confirmArgs[0].ToString(), (DialogTypes)confirmArgs[1]);
                 }
             }
             else

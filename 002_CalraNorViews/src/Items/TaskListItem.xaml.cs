@@ -114,13 +114,13 @@ namespace CalraNor.Views.Items
             {
                 if (ShowType == SHOW_TYPE_WINDOW)
                 {
-                    WindowControl window = main.FindName(this.ItemName.Name.ToString()) as WindowControl;
+                    WindowControl window = main.FindName(this.ItemName.Name) as WindowControl;
                     main.SetWindowTop(window);
                 }
                 else if (ShowType == SHOW_TYPE_PANEL)
                 {
                     //LoadControl
-                    main.LoadNewPanelControlByPanel(_control, this.ItemName.Name.ToString(), this.ItemName.Content.ToString(), true, false, IsCache);
+                    main.LoadNewPanelControlByPanel(_control, this.ItemName.Name, this.ItemName.Content.ToString(), true, false, IsCache);
                     //设置是不是最小化！
                     main.SetWindowHidden();
                 }
@@ -154,9 +154,8 @@ namespace CalraNor.Views.Items
         private void DoWindowCloseByName()
         {
             // The window may already be gone. The task bar entry is removed either way.
-            Object _object = main.FindName(this.ItemName.Name);
             //关闭新弹出的窗口
-            WindowControl window = _object as WindowControl;
+            WindowControl window = main.FindName(this.ItemName.Name) as WindowControl;
             if (window != null)
             {
                 window.DoClose();
@@ -182,18 +181,17 @@ namespace CalraNor.Views.Items
         /// </summary>
         private void OpenContent()
         {
-            // _window is null when no element with this name is registered on the main window.
-            Object _object = main.FindName(this.ItemName.Name);
-            WindowControl _window = _object as WindowControl;
+            // window is null when no element with this name is registered on the main window.
+            WindowControl window = main.FindName(this.ItemName.Name) as WindowControl;
             if (this.ShowType.Equals(SHOW_TYPE_WINDOW))
             {
                 //存在控件直接显示位置
-                main.ReLoadByPanel(control, this.ItemName.Name, this.ItemName.Content.ToString(), _window, true);
+                main.ReLoadByPanel(control, this.ItemName.Name, this.ItemName.Content.ToString(), window, true);
             }
             else
             {
                 //存在控件直接显示位置
-                main.ReLoadByWindow(control, this.ItemName.Name, this.ItemName.Content.ToString(), _window, true);
+                main.ReLoadByWindow(control, this.ItemName.Name, this.ItemName.Content.ToString(), window, true);
             }
         }
         /// <summary>

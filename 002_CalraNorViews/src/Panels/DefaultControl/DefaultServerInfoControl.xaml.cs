@@ -75,7 +75,7 @@ namespace CalraNor.Views.Panels.DefaultControl
 
         public bool GetFilter(string currentCarId, string currentCarStatus)
         {
-            bool flag = true;
+            bool noCarIdCondition = true;
             int carIdMin = 0;
             int carIdMax = 0;
             int carIdValue = 0;
@@ -105,7 +105,7 @@ namespace CalraNor.Views.Panels.DefaultControl
                         carIdMin = carIdMax = Int32.Parse(carIdByCondition);
                     }
                     carIdValue = Int32.Parse(currentCarId);
-                    flag = false;
+                    noCarIdCondition = false;
                 }
                 catch (Exception e)
                 {
@@ -113,7 +113,7 @@ namespace CalraNor.Views.Panels.DefaultControl
                 }
             }
 
-            if ((flag || isContainSpecCarId || (carIdMin <= carIdValue && carIdMax >= carIdValue))
+            if ((noCarIdCondition || isContainSpecCarId || (carIdMin <= carIdValue && carIdMax >= carIdValue))
                 && (carTypeByCondition.Equals("all") || currentCarStatus.Equals(carTypeByCondition)))
             {
                 return true;

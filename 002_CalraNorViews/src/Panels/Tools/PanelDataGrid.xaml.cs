@@ -43,9 +43,9 @@ namespace CalraNor.Views.Panels.Tools
             }
             else { return null; }
         }
-        public void BindData(IEnumerable obj)
+        public void BindData(IEnumerable itemsSource)
         {
-            TableDataGrid.ItemsSource = obj;
+            TableDataGrid.ItemsSource = itemsSource;
         }
         
 

@@ -21,15 +21,15 @@ namespace CalraNor.Views.Panels.Tools
         {
             for (int i = 0; i < 24; i++)
             {
-                ComboBoxHour.Items.Add(TimeUtil.doGetTimeForTwo(i + "" ?? ""));
+                ComboBoxHour.Items.Add(TimeUtil.doGetTimeForTwo(i + ""));
             }
             for (int i = 0; i < 60; i++)
             {
-                ComboBoxMinute.Items.Add(TimeUtil.doGetTimeForTwo(i + "" ?? ""));
+                ComboBoxMinute.Items.Add(TimeUtil.doGetTimeForTwo(i + ""));
             }
             for (int i = 0; i < 60; i++)
             {
-                ComboBoxSecond.Items.Add(TimeUtil.doGetTimeForTwo(i + "" ?? ""));
+                ComboBoxSecond.Items.Add(TimeUtil.doGetTimeForTwo(i + ""));
             }
 
             ComboBoxHour.SelectedIndex = 0;
@@ -66,9 +66,9 @@ namespace CalraNor.Views.Panels.Tools
                 PickerDateTime.SelectedDate = date;
 
                 string[] timeSplit = datetime.Split(' ');
-                string[] second = timeSplit[1].Split(':');
+                string[] timeParts = timeSplit[1].Split(':');
 
-                SetTime(int.Parse(second[0]), int.Parse(second[1]), int.Parse(second[2]));
+                SetTime(int.Parse(timeParts[0]), int.Parse(timeParts[1]), int.Parse(timeParts[2]));
             }
             catch (Exception ex)
             {
