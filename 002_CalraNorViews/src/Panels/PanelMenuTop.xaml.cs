@@ -181,19 +181,19 @@ namespace CalraNor.Views.Panels
                     {
 
                         //添加左边弹窗，方便切换
-                        UIElement s = expander.CreateItem(name, header);
+                        UIElement listItem = expander.CreateItem(name, header);
 
                         //添加点击事件
                         if (isClick)
                         {
                             if (isAutoCreateClick)
                             {
-                                s.MouseLeftButtonUp += AutoItem_MouseLeftButtonUp;
+                                listItem.MouseLeftButtonUp += AutoItem_MouseLeftButtonUp;
                             }
                             else
                             {
                                 //非自动的click
-                                s.MouseLeftButtonUp += MenuItem_MouseLeftButtonUp;
+                                listItem.MouseLeftButtonUp += MenuItem_MouseLeftButtonUp;
                             }
                         }
                     }
@@ -225,7 +225,7 @@ namespace CalraNor.Views.Panels
                 //加载当前选择界面
                 TextBlock item = sender as TextBlock;
                 string name = item.Name;
-                string header = item.Text.ToString();
+                string header = item.Text;
                 
                 //自动生成视图
                 CreateAutoItemClick(name, header);
@@ -243,7 +243,7 @@ namespace CalraNor.Views.Panels
                 //加载当前选择界面
                 TextBlock item = sender as TextBlock;
                 string name = item.Name;
-                string header = item.Text.ToString();
+                string header = item.Text;
 
                 CreateMenuItemClick(name, header);
             }
@@ -332,8 +332,7 @@ namespace CalraNor.Views.Panels
             // A null menuManager means the click is ignored. DoMenuItemClick runs only when
             // DoAutoMenuItemClick returns true. The XAML items also land here, e.g. "MenuLogout"
             // becomes "Logout".
-            bool flag = menuManager != null && menuManager.DoAutoMenuItemClick(key, header);
-            if (flag)
+            if (menuManager != null && menuManager.DoAutoMenuItemClick(key, header))
             {
                 menuManager.DoMenuItemClick(key, header);
             }
@@ -352,7 +351,7 @@ namespace CalraNor.Views.Panels
         public void UpdateNoReadMessageCount(int noRead)
         {
             // This goes through ThreadUtil so the unread count can be set from any thread.
-            ThreadUtil.Instance.DoOtherThreadTask(this, TbNoRead, TypeOpera.KEY_SET_VALUE, noRead.ToString() + "");
+            ThreadUtil.Instance.DoOtherThreadTask(this, TbNoRead, TypeOpera.KEY_SET_VALUE, noRead.ToString());
         }
     }
 }

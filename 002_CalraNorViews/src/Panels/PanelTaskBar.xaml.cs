@@ -218,9 +218,9 @@ namespace CalraNor.Views.Panels
                 //获取列表项高度
                 double itemHeight = item.ActualHeight;
                 //计算位置
-                double doubles = dropPosition / itemHeight;
+                double slotPosition = dropPosition / itemHeight;
                 //计算下标
-                int index = (int)(doubles + 0.5);
+                int index = (int)(slotPosition + 0.5);
                 // The slot is clamped to 1..Count, so index - 1 is always a valid insert position.
                 if (index < 1)
                 {
@@ -237,7 +237,7 @@ namespace CalraNor.Views.Panels
                 {
                     //对调位置
                     ListTask.Items.Remove(item);
-                    ListTask.Items.Insert((index - 1), item);
+                    ListTask.Items.Insert(index - 1, item);
                 }
 
                 ListTask.BorderBrush = Brushes.Gray;

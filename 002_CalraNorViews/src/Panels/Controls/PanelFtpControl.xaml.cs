@@ -112,7 +112,7 @@ namespace CalraNor.Views.Panels.Controls
             {
                 FtpFileItem item = sender as FtpFileItem;
                 Image image = new Image();
-                image.Source = (ImageSource)ftp.GetFileIcon(item.GetPath());
+                image.Source = ftp.GetFileIcon(item.GetPath());
                 DialogTools.ShowCustomDialog(image, 1500, 1000);
             }
         }
@@ -226,10 +226,10 @@ namespace CalraNor.Views.Panels.Controls
             {
                 if (fb.Type.Contains("file"))
                 {
-                    string[] str = fb.Name.Split('_');  //资产描述_时间_侧面_料位_条码
-                    string plcId = str[3];
+                    string[] nameParts = fb.Name.Split('_');  //资产描述_时间_侧面_料位_条码
+                    string plcId = nameParts[3];
                     plcId = plcId.Substring(0, plcId.Length - 2);
-                    string barcode = str[4].Split('.')[0];
+                    string barcode = nameParts[4].Split('.')[0];
                     bool isDownload = false;
                     if (vague)
                     {

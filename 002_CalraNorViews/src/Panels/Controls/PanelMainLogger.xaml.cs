@@ -20,10 +20,10 @@ namespace CalraNor.Views.Panels.Controls {
         private int RichCount = 0;
 
         private delegate void DelDisplayLogs(string key, string msg);
-        private DelDisplayLogs dLogs = null;
+        private DelDisplayLogs delDisplayLogs = null;
         public PanelMainLogger() {
             InitializeComponent();
-            dLogs = DisplayLogs;
+            delDisplayLogs = DisplayLogs;
             // Subscribed for the control's lifetime; log events can come from any thread.
             Logger.Instance.OnLogMessageEvent += LogMessageEventHandler;
         }
@@ -46,7 +46,7 @@ namespace CalraNor.Views.Panels.Controls {
             if (!this.CheckAccess()) {
                 try {
                     object[] args = { key, msg };
-                    this.Dispatcher.Invoke(dLogs, args);
+                    this.Dispatcher.Invoke(delDisplayLogs, args);
                 } catch (Exception err) {
                     System.Console.WriteLine("输出日志时捕获未知异常：【" + err.Message + "】");
                 }

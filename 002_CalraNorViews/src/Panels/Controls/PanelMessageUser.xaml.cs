@@ -270,12 +270,12 @@ namespace CalraNor.Views.Panels.Controls
                 {
                     Dictionary<string, object> param = new Dictionary<string, object>();
                     param.Add("userId", RenbeviaParams.Instance.User.GetLoginUserId());
-                    Dictionary<string, object> result1 = HttpRequest.Request(HttpUrl.TRUNCATION_ALL_MESSAGE, param);
-                    if (result1 == null || result1.Count < 1)
+                    Dictionary<string, object> response = HttpRequest.Request(HttpUrl.TRUNCATION_ALL_MESSAGE, param);
+                    if (response == null || response.Count < 1)
                         return;
 
-                    bool successful = bool.Parse(result1["successful"].ToString());
-                    string message = result1["message"].ToString();
+                    bool successful = bool.Parse(response["successful"].ToString());
+                    string message = response["message"].ToString();
                     if (successful)
                     {
                         // ClearData runs after the reload, so the details pane ends up blank even

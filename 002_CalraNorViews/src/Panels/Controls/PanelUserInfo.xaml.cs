@@ -53,7 +53,7 @@ namespace CalraNor.Views.Panels.Controls
                 return;
             }
             bool success = bool.Parse(result["successful"].ToString());
-            string message = result["message"].ToString(); ;
+            string message = result["message"].ToString();
             if (!success)
             {
                 SetMessage(this.TbUserInfoMessage, LanguagesHelper.GetString("UserInfoCantGet", "未获取到用户信息"), Brushes.Red);

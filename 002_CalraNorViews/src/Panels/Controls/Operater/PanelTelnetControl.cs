@@ -6,13 +6,13 @@ using System.Windows;
 namespace CalraNor.Views.Panels.Controls.Operater
 {
     /// <summary>
-    /// Panel for a single remote terminal session held in tu; a new one opens only after the
+    /// Panel for a single remote terminal session held in telnet; a new one opens only after the
     /// previous one is closed or no longer reports as connected.
     /// </summary>
     public class PanelTelnetControl : BaseOperater
     {
         public const string PANEL_NAME = "TelnetControl";
-        private TelnetUtil tu = null;
+        private TelnetUtil telnet = null;
 
         #region 单例
         private static PanelTelnetControl instance;
@@ -46,19 +46,19 @@ namespace CalraNor.Views.Panels.Controls.Operater
 
         private void Disconnect_Click(object sender, RoutedEventArgs e)
         {
-            if (tu != null && tu.Connect())
+            if (telnet != null && telnet.Connect())
             {
-                // exit goes out while the session is still open, before Shutdown; clearing tu lets
+                // exit goes out while the session is still open, before Shutdown; clearing telnet lets
                 // the next connect build a fresh TelnetUtil. A failed exit still shuts down.
                 try
                 {
-                    tu.Send("exit");
+                    telnet.Send("exit");
                 } catch (Exception)
                 {
                     MessageShow("发送失败:exit");
                 }
-                tu.Shutdown();
-                tu = null;
+                telnet.Shutdown();
+                telnet = null;
             } else
             {
                 MessageShow("未发现连接");
@@ -73,15 +73,15 @@ namespace CalraNor.Views.Panels.Controls.Operater
                 MessageShow("命令不能为空");
                 return;
             }
-            // A session counts as live only when tu is set and tu.Connect() returns true.
-            if (tu ==  null || !tu.Connect())
+            // A session counts as live only when telnet is set and telnet.Connect() returns true.
+            if (telnet ==  null || !telnet.Connect())
              {
                 MessageShow("网络不通");
                 return;
             }
             try
             {
-                tu.Send(commend);
+                telnet.Send(commend);
             } catch (Exception ex)
             {
                 MessageShow("发送失败:"+ commend);
@@ -102,7 +102,7 @@ namespace CalraNor.Views.Panels.Controls.Operater
                 MessageShow("端口必须为数字");
                 return;
             }
-            if (tu != null && tu.Connect())
+            if (telnet != null && telnet.Connect())
             {
                 MessageShow("当前已有连接， 请先断开");
             } else
@@ -111,14 +111,14 @@ namespace CalraNor.Views.Panels.Controls.Operater
                 {
                     MessageShow("正在连接。。。");
                     // A dropped earlier session is shut down before it is replaced.
-                    if (tu != null)
+                    if (telnet != null)
                     {
-                        tu.Shutdown();
+                        telnet.Shutdown();
                     }
                     // int.Parse throws for digits outside the int range; the catch below shows
                     // that message.
-                    tu = new TelnetUtil(ip, int.Parse(port));
-                    tu.SetOperator(this);
+                    telnet = new TelnetUtil(ip, int.Parse(port));
+                    telnet.SetOperator(this);
                 } catch (Exception ex)
                 {
                     MessageShow(ex.Message);
