@@ -49,7 +49,7 @@ namespace CalraNor.Views.Panels.Controls.Chart
         /// Numeric format string such as "N2", built from the digit count and applied to Y axis
         /// labels.
         /// </summary>
-        private String Digit;
+        private String YLabelFormat;
 
         /// <summary>
         /// Y range of the last data set passed to SetChartData for a series on the primary Y axis.
@@ -79,7 +79,7 @@ namespace CalraNor.Views.Panels.Controls.Chart
         /// <summary>
         /// Kept so the column-selection buttons can rebuild the chart with the same series name.
         /// </summary>
-        private String seriesNames;
+        private String currentSeriesName;
         private DataTable data;
         private Dictionary<String, TableParams> field;
         private String[] xColumn;
@@ -97,7 +97,7 @@ namespace CalraNor.Views.Panels.Controls.Chart
             DataType = dataType;
             XInterval = xInterval;
             YInterval = yInterval;
-            Digit = "N"+digit;
+            YLabelFormat = "N"+digit;
             this.filter = filter;
         }
 
@@ -130,7 +130,7 @@ namespace CalraNor.Views.Panels.Controls.Chart
                     currentYColumn = yColumn[0];
                 }
               
-                this.seriesNames = seriesName;
+                this.currentSeriesName = seriesName;
                 this.data = data;
                 this.field = field;
                 this.xColumn = xColumn;
@@ -182,11 +182,11 @@ namespace CalraNor.Views.Panels.Controls.Chart
             DoUpdateSeries(Points, seriesName);
             // Date-like X values keep the chart's automatic axis. Anything else gets a 0..count+1
             // text axis.
-            if (firstKey == null || !((firstKey is DateTime) || Util.IsDateSimple(firstKey.ToString())))
+            if (firstKey == null || !(firstKey is DateTime || Util.IsDateSimple(firstKey.ToString())))
             {
                 SetChartXFormatText(Points.Count);
             }
-            SetGlobalChartStyle(true, Digit);
+            SetGlobalChartStyle(true, YLabelFormat);
         }
 
         /// <summary>
@@ -243,7 +243,7 @@ namespace CalraNor.Views.Panels.Controls.Chart
             {
                 SetChartXFormatText(Points.Count);
             }
-            SetGlobalChartStyle(true, Digit);
+            SetGlobalChartStyle(true, YLabelFormat);
         }
 
         /// <summary>
@@ -262,15 +262,15 @@ namespace CalraNor.Views.Panels.Controls.Chart
             int xcout = 0;
             foreach (DataRow row in data.Rows)
             {
-                String lend = null;
+                String legend = null;
                 Dictionary<Object, int> Points = new Dictionary<Object, int>();
                 // Column order matters: the first column is the label, not a value.
                 foreach (String key in xColumn)
                 {
-                    if (lend == null)
+                    if (legend == null)
                     {
-                        lend = GetValueByName(key, field);
-                        lend = lend + ":" + row[key];
+                        legend = GetValueByName(key, field);
+                        legend = legend + ":" + row[key];
                     }
                     else
                     {
@@ -278,42 +278,42 @@ namespace CalraNor.Views.Panels.Controls.Chart
                         // is skipped.
                         if (!Points.ContainsKey(GetValueByName(key, field)))
                         {
-                            Object obj = row[key];
-                            if (!Util.IsNumber(obj.ToString()))
+                            Object cellValue = row[key];
+                            if (!Util.IsNumber(cellValue.ToString()))
                             {
                                 DialogTools.ShowConfirmDialog("值必须为数值类型", CalraNor.Views.Dialog.Type.DialogTypes.OK_CACEL);
                                 return;
                             }
-                            if (obj == null)
+                            if (cellValue == null)
                             {
-                                obj = "0";
+                                cellValue = "0";
                             }
                             if (Util.IsNull(key))
                             {
                                 continue;
                             }
-                          Points.Add(GetValueByName(key, field),int.Parse(obj.ToString()));
+                          Points.Add(GetValueByName(key, field),int.Parse(cellValue.ToString()));
                         }
                     }
                 }
                 // Series are keyed by legend text, so rows with equal label values share one
                 // series and the later row overwrites the earlier one.
-                if (lend != null)
+                if (legend != null)
                 {
                     if (filter != null)
                     {
-                        if (((IList)filter).Contains(lend))
+                        if (((IList)filter).Contains(legend))
                         {
                             continue;
                         }
                     }
-                    DoUpdateSeries(Points, lend);
+                    DoUpdateSeries(Points, legend);
                     // Only the last drawn row's category count sizes the X axis.
                     xcout = Points.Count;
                 }
             }
             SetChartXFormatText(xcout);
-            SetGlobalChartStyle(true, Digit);
+            SetGlobalChartStyle(true, YLabelFormat);
         }
       
         /// <summary>
@@ -494,43 +494,43 @@ namespace CalraNor.Views.Panels.Controls.Chart
         public void SetChartXFormatDate()
         {
             TimeSpan span = maxx - minx;
-            double timev = span.TotalSeconds / XInterval;
-            double inv = 0;
+            double secondsPerInterval = span.TotalSeconds / XInterval;
+            double interval = 0;
             DateTimeIntervalType type;
-            if (timev <= 60)
+            if (secondsPerInterval <= 60)
             {
                 type = DateTimeIntervalType.Seconds;
-                inv = timev;
+                interval = secondsPerInterval;
             }
-            else if (timev <= 3600)
+            else if (secondsPerInterval <= 3600)
             {
                 type = DateTimeIntervalType.Minutes;
-                inv = timev / 60;
+                interval = secondsPerInterval / 60;
             }
-            else if (timev <= 3600 * 24)
+            else if (secondsPerInterval <= 3600 * 24)
             {
                 type = DateTimeIntervalType.Hours;
-                inv = timev / 3600;
+                interval = secondsPerInterval / 3600;
             }
-            else if (timev <= 3600 * 24 * 7)
+            else if (secondsPerInterval <= 3600 * 24 * 7)
             {
                 type = DateTimeIntervalType.Days;
-                inv = timev / (3600 * 24);
+                interval = secondsPerInterval / (3600 * 24);
             }
-            else if (timev <= 3600 * 24 * 30)
+            else if (secondsPerInterval <= 3600 * 24 * 30)
             {
                 type = DateTimeIntervalType.Weeks;
-                inv = timev / (3600 * 24 * 7);
+                interval = secondsPerInterval / (3600 * 24 * 7);
             }
-            else if (timev <= 3600 * 24 * 365)
+            else if (secondsPerInterval <= 3600 * 24 * 365)
             {
                 type = DateTimeIntervalType.Months;
-                inv = timev / (3600 * 24 * 30);
+                interval = secondsPerInterval / (3600 * 24 * 30);
             }
             else
             {
                 type = DateTimeIntervalType.Years;
-                inv = timev / (3600 * 24 * 365);
+                interval = secondsPerInterval / (3600 * 24 * 365);
             }
 
             ChartAttMed.ChartAreas["ChartArea1"].AxisX.LabelStyle.IntervalType = type;
@@ -538,7 +538,7 @@ namespace CalraNor.Views.Panels.Controls.Chart
             ChartAttMed.ChartAreas["ChartArea1"].AxisX.LabelStyle.Format = "yyyy-MM-dd\nHH:mm:ss";
             ChartAttMed.ChartAreas["ChartArea1"].AxisX.Maximum = maxx.ToOADate();
             ChartAttMed.ChartAreas["ChartArea1"].AxisX.Minimum = minx.ToOADate();
-            ChartAttMed.ChartAreas["ChartArea1"].AxisX.Interval = inv;
+            ChartAttMed.ChartAreas["ChartArea1"].AxisX.Interval = interval;
         }
         /// <summary>
         /// 设置X轴文本刻度
@@ -553,7 +553,7 @@ namespace CalraNor.Views.Panels.Controls.Chart
             ChartAttMed.ChartAreas["ChartArea1"].AxisX.Interval = Convert.ToDouble((dataCount + 1) / XInterval);
         }
 
-        private void SetGlobalChartStyle(bool isFirst, String decfloat)
+        private void SetGlobalChartStyle(bool isFirst, String labelFormat)
         {
             if (isFirst)
             {
@@ -566,7 +566,7 @@ namespace CalraNor.Views.Panels.Controls.Chart
                 ChartAttMed.ChartAreas["ChartArea1"].AxisY.Maximum = Convert.ToDouble(maxy);
                 ChartAttMed.ChartAreas["ChartArea1"].AxisY.Minimum = Convert.ToDouble(miny);
                 ChartAttMed.ChartAreas["ChartArea1"].AxisY.Interval = Convert.ToDouble((maxy - miny) / YInterval);
-                ChartAttMed.ChartAreas["ChartArea1"].AxisY.LabelStyle.Format = decfloat;
+                ChartAttMed.ChartAreas["ChartArea1"].AxisY.LabelStyle.Format = labelFormat;
                 ChartAttMed.ChartAreas["ChartArea1"].AxisY.TextOrientation = TextOrientation.Auto;
                 ChartAttMed.ChartAreas["ChartArea1"].AxisX.ScrollBar.Enabled = true;
                 ChartAttMed.ChartAreas["ChartArea1"].AxisX.Title = XTitle;
@@ -617,13 +617,13 @@ namespace CalraNor.Views.Panels.Controls.Chart
         /// <summary>
         /// 设置当前图表最大值和最小值
         /// </summary>
-        /// <param name="ar"></param>
-        private void SetXYValue(Dictionary<Object, int> ar)
+        /// <param name="points"></param>
+        private void SetXYValue(Dictionary<Object, int> points)
         {
             try
             {
                 bool isFrist = true;
-                foreach (KeyValuePair<Object, int> item in ar)
+                foreach (KeyValuePair<Object, int> item in points)
                 {
                     // The first entry seeds both the minimum and the maximum. X is seeded only if
                     // that first key parses as a date.
@@ -836,7 +836,7 @@ namespace CalraNor.Views.Panels.Controls.Chart
                 YTitle = button.Content.ToString();
                 try
                 {
-                    CreatePoint(seriesNames);
+                    CreatePoint(currentSeriesName);
                 }
                 catch (Exception ex)
                 {
@@ -854,7 +854,7 @@ namespace CalraNor.Views.Panels.Controls.Chart
                 XTitle = button.Content.ToString();
                 try
                 {
-                    CreatePoint(seriesNames);
+                    CreatePoint(currentSeriesName);
                 }
                 catch (Exception ex)
                 {

@@ -45,7 +45,6 @@ namespace CalraNor.Views.Panels.Controls.Picture
         private void ImgShow_MouseWheel(object sender, MouseWheelEventArgs e)
         {
             Image theImage = sender as Image;
-            Point p1 = e.GetPosition(theImage);
 
             if (e.Delta > 0)  //鼠标滚轮先上滚
             {
@@ -140,17 +139,16 @@ namespace CalraNor.Views.Panels.Controls.Picture
         /// </summary>
         public void Turn()
         {
-            double origin1 = rtr.Angle;
-            double origin2 = rtr.Angle + 90;
+            double newAngle = rtr.Angle + 90;
 
             // Angles cycle 90, 180, 270, 360, then 450 wraps to 90. 360 is kept because only
             // values above 360 are wrapped.
-            if (origin2 > 360)
+            if (newAngle > 360)
             {
-                origin2 = origin2 - 360;
+                newAngle = newAngle - 360;
             }
 
-            rtr.Angle = origin2;
+            rtr.Angle = newAngle;
             ImgShow.RenderTransformOrigin = new Point(0.5, 0.5);
         }
 

@@ -350,8 +350,6 @@ namespace CalraNor.Views.Panels.Controls.Picture
 
                     try
                     {
-                        string[] match = item.Name.Split('_');
-
                         // In strict mode the loop stops at the first term the name lacks, so
                         // contains is true only when all terms match. In vague mode it stops at
                         // the first hit, so any one term is enough. Example: terms "A","B" against

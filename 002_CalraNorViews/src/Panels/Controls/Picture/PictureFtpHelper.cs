@@ -94,14 +94,7 @@ namespace CalraNor.Views.Panels.Controls.Picture
                 // A separate client is used for the test, so the shared one is left as it is.
                 FtpUtil checkFtp = new FtpUtil(host + ":" + port, username, passwd);
 
-                bool result = checkFtp.CheckFtp();
-
-                if (result)
-                {
-                    return true;
-                }
-
-                return false;
+                return checkFtp.CheckFtp();
             }
             catch (Exception e)
             {
@@ -142,12 +135,12 @@ namespace CalraNor.Views.Panels.Controls.Picture
             }
 
             //创建图片检索文版
-            PanelPicture pp = new PanelPicture(name);
+            PanelPicture panel = new PanelPicture(name);
             
             //检索图片
-            pp.SearchPacture(ftp, conditions, path, false);
+            panel.SearchPacture(ftp, conditions, path, false);
 
-            return pp;
+            return panel;
         }
 
         /// <summary>

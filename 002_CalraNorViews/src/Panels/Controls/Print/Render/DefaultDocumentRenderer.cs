@@ -36,16 +36,16 @@ namespace CalraNor.Views.Panels.Controls.Print.Render
         /// <summary>
         /// Create
         /// </summary>
-        /// <param name="doc"></param>
-        public void Create(PrintTemplate doc)
+        /// <param name="template"></param>
+        public void Create(PrintTemplate template)
         {
             Paragraph paragraph = new Paragraph(new Run(this._title));
             paragraph.FontSize = 24;
             paragraph.TextAlignment = TextAlignment.Center;
 
-            doc.CreateBlock("Title", paragraph);
+            template.CreateBlock("Title", paragraph);
 
-            TableTemplate tableTemplate = doc.CreateTable("Table");
+            TableTemplate tableTemplate = template.CreateTable("Table");
 
             // The title block is already added at this point, so a renderer without fields still
             // prints the title with an empty table.
@@ -89,9 +89,9 @@ namespace CalraNor.Views.Panels.Controls.Print.Render
         /// <summary>
         /// 渲染
         /// </summary>
-        /// <param name="doc"></param>
+        /// <param name="template"></param>
         /// <param name="data"></param>
-        public void Render(PrintTemplate doc, object data)
+        public void Render(PrintTemplate template, object data)
         {
             if (data == null)
             {
@@ -106,7 +106,7 @@ namespace CalraNor.Views.Panels.Controls.Print.Render
             }
 
             //解析数据到模板
-            TableTemplate tableTemplate = doc.GetBlock("Table") as TableTemplate;
+            TableTemplate tableTemplate = template.GetBlock("Table") as TableTemplate;
 
             // Row 0 is taken by the headers that Create writes.
             int row = 1;

@@ -4,7 +4,7 @@ namespace CalraNor.Views.Panels.Controls.Print.Render
 {
     public interface IDocumentRenderer
     {
-        void Create(PrintTemplate doc);//创建
-        void Render(PrintTemplate doc, object data);//数据 填充
+        void Create(PrintTemplate template);//创建
+        void Render(PrintTemplate template, object data);//数据 填充
     }
 }
