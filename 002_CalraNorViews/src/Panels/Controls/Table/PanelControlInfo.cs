@@ -89,12 +89,12 @@ namespace CalraNor.Views.Panels.Controls.Table
             int newColumn = columnIndex - columnCount;
             for (int i = 0; i < newColumn; i++)
             {
-                ColumnDefinition rd = new ColumnDefinition();
+                ColumnDefinition columnDefinition = new ColumnDefinition();
                 if (width >= 0)
                 {
-                    rd.Width = new GridLength(width);
+                    columnDefinition.Width = new GridLength(width);
                 }
-                GridInfo.ColumnDefinitions.Add(rd);
+                GridInfo.ColumnDefinitions.Add(columnDefinition);
             }
             columnCount = columnIndex;
         }
@@ -103,14 +103,14 @@ namespace CalraNor.Views.Panels.Controls.Table
         /// Passes the last index, so asking for 4 columns adds 4 columns of width 150 on the first
         /// call.
         /// </summary>
-        public void SetColumnColumnCount(int columnCount)
+        public void SetColumnCount(int columnCount)
         {
             CreateColumn(columnCount - 1, 150);
         }
 
         /// <summary>
         /// Places a label in GridInfo and makes sure its row exists. Only the row is created here;
-        /// columns must already have been set up by SetColumnColumnCount.
+        /// columns must already have been set up by SetColumnCount.
         /// </summary>
         public Label CreateLabel(object text, double height, int rowIndex, int rowSpan, int columnIndex, int columnSpan, int fontSize = 20)
         {
@@ -163,18 +163,18 @@ namespace CalraNor.Views.Panels.Controls.Table
             Label label = CreateLabel(text, height, rowIndex, rowSpan, columnIndex, columnSpan, fontSize);
             label.Template = FindResource("LinkContent") as ControlTemplate;
             // Create the Hyperlink.
-            Run paragraph = new Run(text);
-            paragraph.FontSize = fontSize;
-            Hyperlink link1 = new Hyperlink(paragraph);
+            Run run = new Run(text);
+            run.FontSize = fontSize;
+            Hyperlink link = new Hyperlink(run);
             // Removes the default underline.
-            link1.TextDecorations = null;
+            link.TextDecorations = null;
             if (handler != null)
             {
-                link1.Click += handler;
+                link.Click += handler;
             }
-            link1.Tag = tag;
+            link.Tag = tag;
             // Add the Hyperlink to the Label.
-            label.Content = link1;
+            label.Content = link;
             return label;
         }
 
@@ -209,7 +209,7 @@ namespace CalraNor.Views.Panels.Controls.Table
         }
 
         /// <summary>
-        /// Spans columnCount - 1 columns, so SetColumnColumnCount must run first; before that,
+        /// Spans columnCount - 1 columns, so SetColumnCount must run first; before that,
         /// columnCount is -1 and the span is not a valid value.
         /// </summary>
         public TextBlock CreateTitle(string text)

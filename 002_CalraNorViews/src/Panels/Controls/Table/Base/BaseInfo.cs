@@ -55,7 +55,7 @@ namespace CalraNor.Views.Panels.Controls.Table.Base {
             delDoOtherThreadTask = new DelDoOtherThreadTask(DoOtherThreadTask);
             elements = new Dictionary<string, UIElement>();
             info = new PanelControlInfo();
-            info.SetColumnColumnCount(columnCount);
+            info.SetColumnCount(columnCount);
         }
 
         public UIElement GetElement(string name) {

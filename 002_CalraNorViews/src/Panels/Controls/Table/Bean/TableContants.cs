@@ -7,7 +7,7 @@ namespace CalraNor.Views.Panels.Controls.Table.Bean
     public class TableContants
     {
         public const string TEXTBOX_NAME_PREFIX = "TxtBox";
-        public const string DATAGRIP_NAME_PREFIX = "Time";
+        public const string TIME_NAME_PREFIX = "Time";
         public const string BUTTON_NAME_PREFIX = "Btn";
         public const string IMAGE_NAME_PREFIX = "Img";
         public const string COMBOX_NAME_PREFIX = "Combox";

@@ -86,7 +86,7 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
             return timePicker;
         }
 
-        private PanelCombox CreateListbox(string name, Dictionary<string, ComboxItemBean> list)
+        private PanelCombox CreateCombox(string name, Dictionary<string, ComboxItemBean> list)
         {
             PanelCombox combox = new PanelCombox();
             combox.Name = name;
@@ -160,7 +160,7 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
             }
             else if (field.ColumnType == ColumnType.TYPE_LIST)
             {
-                element = CreateListbox(name, field.Values);
+                element = CreateCombox(name, field.Values);
             }
             // Any other column type gets a null element; an empty border is still added and null
             // is stored in items.

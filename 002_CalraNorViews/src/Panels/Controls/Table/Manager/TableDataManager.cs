@@ -283,12 +283,12 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
                         {
                             try
                             {
-                                object t = "";
+                                object code = "";
                                 if (kv.Value != null)
                                 {
-                                    t = kv.Value;
+                                    code = kv.Value;
                                 }
-                                r[kv.Key] = fields[kv.Key].Values[t.ToString()].Value;
+                                r[kv.Key] = fields[kv.Key].Values[code.ToString()].Value;
                             }
                             catch (Exception ex)
                             {
@@ -429,21 +429,21 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
             }
         }
 
-        private String GetBeginDate(String key, int date, String hour, String minute, string second)
+        private String GetBeginDate(String key, int dayOffset, String hour, String minute, string second)
         {
             String today;
             // SelectedDate.Value throws if no date is picked.
             DateTime getdate = control.GetDataTimeBegin(key).PickerDateTime.SelectedDate.Value;
-            getdate = getdate.AddDays(date);
+            getdate = getdate.AddDays(dayOffset);
             today = getdate.ToString();
             return TimeUtil.createQueryTimeStamp(today, hour, minute, second);
         }
 
-        private String GetEndDate(String key, int date, String hour, String minute, string second)
+        private String GetEndDate(String key, int dayOffset, String hour, String minute, string second)
         {
             String today;
             DateTime getdate = control.GetDataTimeEnd(key).PickerDateTime.SelectedDate.Value;
-            getdate = getdate.AddDays(date);
+            getdate = getdate.AddDays(dayOffset);
             today = getdate.ToString();
             return TimeUtil.createQueryTimeStamp(today, hour, minute, second);
         }
@@ -684,15 +684,15 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
                 string id = drv.Row[dao.GetIdColumn()].ToString();
                 // A positive result means rows were deleted, 0 means nothing matched, and a
                 // negative value is treated as a database error.
-                int flag = dao.DeleteDataInfoById(id);
+                int deletedCount = dao.DeleteDataInfoById(id);
                 dataCount = 0;
                 Refresh();
-                if (flag > 0)
+                if (deletedCount > 0)
                 {
                     control.SetMessage(LanguagesHelper.GetString("TableDeleteSuccess", "删除成功"), MessageLevel.LEVEL_NORMAL);
                     Logger.LogDebug("DeleteItem", "【ServerView】： Successfully deleted item with id 【" + id + "】");
                 }
-                else if (flag == 0)
+                else if (deletedCount == 0)
                 {
                     control.SetMessage(LanguagesHelper.GetString("TableDeleteError", "删除失败"), MessageLevel.LEVEL_ERROR);
                 }
@@ -788,7 +788,7 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
 
             control.SetMessage(LanguagesHelper.GetString("TableExporting", "正在导出。。。"), MessageLevel.LEVEL_NORMAL);
             // A non-null map means a query has run, so only the filtered rows are exported.
-            if ((maps != null))
+            if (maps != null)
             {
                 DialogTools.ShowPromptDialog(CalraNor.Common.Utils.LanguagesHelper.GetString("TableExportPrompt", "此操作将会导出指定数据，如需导出全部数据，请点击刷新后重试"));
             }

@@ -170,9 +170,9 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
                             HorizontalAlignment = HorizontalAlignment.Center,
                             VerticalAlignment = VerticalAlignment.Center,
                         });
-                        // A picker is named DATAGRIP_NAME_PREFIX + key + "Begin" or "End", which
+                        // A picker is named TIME_NAME_PREFIX + key + "Begin" or "End", which
                         // for key "date" gives "TimedateBegin".
-                        CreateDataTimePicker(TableContants.DATAGRIP_NAME_PREFIX + key + "Begin", 1);
+                        CreateDataTimePicker(TableContants.TIME_NAME_PREFIX + key + "Begin", 1);
                         control.GetConditionModule(1).Children.Add(new TextBlock()
                         {
                             Text = "--",
@@ -180,7 +180,7 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
                             HorizontalAlignment = HorizontalAlignment.Center,
                             VerticalAlignment = VerticalAlignment.Center,
                         });
-                        CreateDataTimePicker(TableContants.DATAGRIP_NAME_PREFIX + key + "End", 1);
+                        CreateDataTimePicker(TableContants.TIME_NAME_PREFIX + key + "End", 1);
                     }
                     else if (fields[key].ColumnType == ColumnType.TYPE_LIST)
                     {
@@ -191,7 +191,7 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
                             HorizontalAlignment = HorizontalAlignment.Center,
                             VerticalAlignment = VerticalAlignment.Center,
                         });
-                        CreateListbox(TableContants.COMBOX_NAME_PREFIX + key, fields[key].Values, fields[key].SelectedValue, 0);
+                        CreateCombox(TableContants.COMBOX_NAME_PREFIX + key, fields[key].Values, fields[key].SelectedValue, 0);
                     }
                 }
             }
@@ -239,7 +239,7 @@ namespace CalraNor.Views.Panels.Controls.Table.Manager
             CreateUserControl(name, create, layer);
         }
 
-        private void CreateListbox(string name, Dictionary<string, ComboxItemBean> list, int selectIndex, int layer)
+        private void CreateCombox(string name, Dictionary<string, ComboxItemBean> list, int selectIndex, int layer)
         {
             PanelCombox create = new PanelCombox()
             {
