@@ -18,10 +18,7 @@ namespace CalraNor.Views.Tables.Dao
         public const string COLUMN_ROLE_NAME = "role_name";
         public const string COLUMN_ROLE_MEMO = "role_memo";
         public const string COLUMN_CREATE_TIME = "create_time";
-        /// <summary>
-        /// The constant is named COLUMN_CREATE, but the stored column is "creator".
-        /// </summary>
-        public const string COLUMN_CREATE = "creator";
+        public const string COLUMN_CREATOR = "creator";
         public const string COLUMN_MODIFY_TIME = "modify_time";
         public const string COLUMN_MODIFIER = "modifier";
 
@@ -61,9 +58,9 @@ namespace CalraNor.Views.Tables.Dao
             maps.Add(COLUMN_MODIFY_TIME, new ParamBean(now, ParamTypes.TYPE_DATE));
 
             // The same login value is stored as both creator and modifier.
-            string userName = RenbeviaParams.Instance.User.GetLoginUserNumber();
-            maps.Add(COLUMN_CREATE, new ParamBean(userName));
-            maps.Add(COLUMN_MODIFIER, new ParamBean(userName));
+            string userNumber = RenbeviaParams.Instance.User.GetLoginUserNumber();
+            maps.Add(COLUMN_CREATOR, new ParamBean(userNumber));
+            maps.Add(COLUMN_MODIFIER, new ParamBean(userNumber));
 
             return base.AddNewDataInfo(maps);
         }

@@ -4,6 +4,7 @@ using CalraNor.Views.Common.Constants;
 using CalraNor.Views.Panels.ControlTool;
 using CalraNor.Views.Panels.Controls.Table;
 using CalraNor.Views.Panels.Controls.Table.Bean;
+using CalraNor.Views.Panels.Controls.Table.Item;
 using CalraNor.Views.Tables.Dao;
 using CalraNor.Views.Tables.Table.Base;
 using System.Windows.Controls;
@@ -112,7 +113,7 @@ namespace CalraNor.Views.Tables.Table
             control = new PanelControl();
             // fields is fully built before it is handed to the panel with this table and the
             // DaoLink singleton.
-            control.Init(LanguagesHelper.GetString("TableLinkTitle", "连接列表"), this, DaoLink.Instance, fields, 25, 1, 2, false, false);
+            control.Init(LanguagesHelper.GetString("TableLinkTitle", "连接列表"), this, DaoLink.Instance, fields, 25, PanelToolTop.QUERY_ADD_REFRESH, PanelToolButtom.NONE, false, false);
         }
 
         public override UserControl GetUserControl()

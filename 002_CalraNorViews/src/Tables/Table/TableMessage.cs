@@ -5,6 +5,7 @@ using CalraNor.Views.Common.Beans;
 using CalraNor.Views.Panels.ControlTool;
 using CalraNor.Views.Panels.Controls.Table;
 using CalraNor.Views.Panels.Controls.Table.Bean;
+using CalraNor.Views.Panels.Controls.Table.Item;
 using CalraNor.Views.Tables.Dao;
 using CalraNor.Views.Tables.Table.Base;
 
@@ -65,7 +66,7 @@ namespace CalraNor.Views.Tables.Table
             // Update and delete buttons come from GetUpdateAndDeleteButton in BaseTable.
             fields.Add("Actions", new TableParams("Actions", LanguagesHelper.GetString("TableMessageOpera", "操作"), GetUpdateAndDeleteButton(), true, 1, ColumnType.TYPE_ACTIONS));
             control = new PanelControl();
-            control.Init(LanguagesHelper.GetString("TableMessageTitle", "信息管理"), this, DaoMessage.Instance, fields, 25, 0, 2, false, false);
+            control.Init(LanguagesHelper.GetString("TableMessageTitle", "信息管理"), this, DaoMessage.Instance, fields, 25, PanelToolTop.QUERY_REFRESH, PanelToolButtom.NONE, false, false);
         }
 
         public override UserControl GetUserControl()

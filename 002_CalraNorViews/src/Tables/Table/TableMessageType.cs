@@ -6,6 +6,7 @@ using CalraNor.Views.Common.Constants;
 using CalraNor.Views.Panels.ControlTool;
 using CalraNor.Views.Panels.Controls.Table;
 using CalraNor.Views.Panels.Controls.Table.Bean;
+using CalraNor.Views.Panels.Controls.Table.Item;
 using CalraNor.Views.Tables.Dao;
 using CalraNor.Views.Tables.Table.Base;
 
@@ -71,7 +72,7 @@ namespace CalraNor.Views.Tables.Table
             fields.Add("is_edit", new TableParams("is_edit", LanguagesHelper.GetString("TableMessageTypeEdit", "是否编辑"), true, true, true, true, false, 1, ColumnType.TYPE_LIST, GetEditList()));
             fields.Add("Actions", new TableParams("Actions", LanguagesHelper.GetString("TableMessageTypeOpera", "操作"), GetUpdateAndDeleteButton(), true, 1, ColumnType.TYPE_ACTIONS));
             control = new PanelControl();
-            control.Init(LanguagesHelper.GetString("TableMessageTypeTitle", "信息管理"), this, DaoMessageType.Instance, fields, 25, 1, 2, false, false);
+            control.Init(LanguagesHelper.GetString("TableMessageTypeTitle", "信息管理"), this, DaoMessageType.Instance, fields, 25, PanelToolTop.QUERY_ADD_REFRESH, PanelToolButtom.NONE, false, false);
         }
 
         public override UserControl GetUserControl()

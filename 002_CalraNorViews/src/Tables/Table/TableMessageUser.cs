@@ -3,6 +3,7 @@ using CalraNor.Views.Common.Constants;
 using CalraNor.Views.Panels.ControlTool;
 using CalraNor.Views.Panels.Controls.Table;
 using CalraNor.Views.Panels.Controls.Table.Bean;
+using CalraNor.Views.Panels.Controls.Table.Item;
 using CalraNor.Views.Tables.Dao;
 using CalraNor.Views.Tables.Table.Base;
 using System.Collections.Generic;
@@ -76,11 +77,11 @@ namespace CalraNor.Views.Tables.Table
             fields.Add("BtnOpen", new TableParams("BtnOpen", LanguagesHelper.GetString("TableMessageUserDetails", "详情"), true, true, false, false, false, 1, ColumnType.TYPE_BUTTON));
             fields.Add("delete", new TableParams("delete", LanguagesHelper.GetString("TableMessageUserDelete", "删除"), true, true, false, false, false, 1, ColumnType.TYPE_BUTTON));
             control = new PanelControl();
-            control.Init(LanguagesHelper.GetString("TableMessageUserTitle", "信息管理"), this, DaoMessageUser.Instance, fields, 25, 0, 2, false, false);
+            control.Init(LanguagesHelper.GetString("TableMessageUserTitle", "信息管理"), this, DaoMessageUser.Instance, fields, 25, PanelToolTop.QUERY_REFRESH, PanelToolButtom.NONE, false, false);
             // The name passed here is the same as the BtnOpen column key added above, so the two
             // must be kept in step. Registration follows control.Init, which has received the
             // field list containing that column.
-            control.GetDataGrid().ResiterButtonClickEvent("BtnOpen", new RoutedEventHandler(Open_Click));
+            control.GetDataGrid().ResiterButtonClickEvent("BtnOpen", Open_Click);
         }
 
         private void Open_Click(object sender, RoutedEventArgs e)

@@ -16,6 +16,7 @@ using CalraNor.Views.Items;
 using CalraNor.Views.Panels.ControlTool;
 using CalraNor.Views.Panels.Controls.Table;
 using CalraNor.Views.Panels.Controls.Table.Bean;
+using CalraNor.Views.Panels.Controls.Table.Item;
 using CalraNor.Views.Tables.Dao;
 using CalraNor.Views.Tables.Table.Base;
 
@@ -94,10 +95,10 @@ namespace CalraNor.Views.Tables.Table
             // Each call rebuilds the column map and creates a new table control, replacing the
             // previous ones.
             fields = new Dictionary<string, TableParams>();
-            fields.Add("id", new TableParams("id", "ID", false, true, false, false, true, 1, ColumnType.TYPE_TEXT_BOX, null, 0));
-            fields.Add("role_name", new TableParams("role_name", LanguagesHelper.GetString("TableRoleName", "角色名称"), true, true, true, true, false, 2, ColumnType.TYPE_TEXT_BOX, null, 0));
-            fields.Add("role_memo", new TableParams("role_memo", LanguagesHelper.GetString("TableRoleDesc", "角色描述"), true, true, true, true, false, 2, ColumnType.TYPE_TEXT_BOX, null, 0));
-            fields.Add("create_time", new TableParams("create_time", LanguagesHelper.GetString("TableRoleCreateTime", "创建时间"), false, true, false, false, true, 1, ColumnType.TYPE_TIME, null, 0));
+            fields.Add("id", new TableParams("id", "ID", false, true, false, false, true, 1, ColumnType.TYPE_TEXT_BOX));
+            fields.Add("role_name", new TableParams("role_name", LanguagesHelper.GetString("TableRoleName", "角色名称"), true, true, true, true, false, 2, ColumnType.TYPE_TEXT_BOX));
+            fields.Add("role_memo", new TableParams("role_memo", LanguagesHelper.GetString("TableRoleDesc", "角色描述"), true, true, true, true, false, 2, ColumnType.TYPE_TEXT_BOX));
+            fields.Add("create_time", new TableParams("create_time", LanguagesHelper.GetString("TableRoleCreateTime", "创建时间"), false, true, false, false, true, 1, ColumnType.TYPE_TIME));
             // This local map of row buttons hides the TreeDialog field of the same name within
             // this method.
             Dictionary<string, ActionBean> actions = GetUpdateAndDeleteButton();
@@ -106,7 +107,7 @@ namespace CalraNor.Views.Tables.Table
             actions.Add("BtnOpenSetMessage", new ActionBean("comments.png", LanguagesHelper.GetString("TableRoleSetMessage", "消息权限")));
             fields.Add("Actions", new TableParams("Actions", LanguagesHelper.GetString("TableRoleOpera", "操作"), actions, true, 1, ColumnType.TYPE_ACTIONS));
             control = new PanelControl();
-            control.Init(LanguagesHelper.GetString("TableRoleTitle", "角色信息"), this, DaoRole.Instance, fields, 25, 1, 2, false, false);
+            control.Init(LanguagesHelper.GetString("TableRoleTitle", "角色信息"), this, DaoRole.Instance, fields, 25, PanelToolTop.QUERY_ADD_REFRESH, PanelToolButtom.NONE, false, false);
             // Each key must match one added to the button map above, or the image click has no
             // handler.
             control.GetDataGrid().ResiterImageClickEvent("BtnOpenSetMenu", OpenSetMenu_Click);

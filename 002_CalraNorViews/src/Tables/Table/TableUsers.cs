@@ -14,6 +14,7 @@ using CalraNor.Views.Items;
 using CalraNor.Views.Panels.ControlTool;
 using CalraNor.Views.Panels.Controls.Table;
 using CalraNor.Views.Panels.Controls.Table.Bean;
+using CalraNor.Views.Panels.Controls.Table.Item;
 using CalraNor.Views.Tables.Dao;
 using CalraNor.Views.Tables.Table.Base;
 using CalraNor.Common.Http;
@@ -104,16 +105,16 @@ namespace CalraNor.Views.Tables.Table {
         public override void Init() {
             this.fields = new Dictionary<string, TableParams>();
             // The row's id column is what OpenSetRole_Click reads to ask the server for roles.
-            this.fields.Add("id", new TableParams("id", "ID", false, true, false, false, true, 1, ColumnType.TYPE_TEXT_BOX, null, 0));
-            this.fields.Add("user_id", new TableParams("user_id", LanguagesHelper.GetString("TableUserNo", "工号"), true, true, true, true, false, 1, ColumnType.TYPE_LINK, null, 0));
-            this.fields.Add("user_name", new TableParams("user_name", LanguagesHelper.GetString("TableUserName", "姓名"), true, true, true, true, false, 1, ColumnType.TYPE_TEXT_BOX, null, 0));
-            this.fields.Add("user_phone", new TableParams("user_phone", LanguagesHelper.GetString("TableUserPhone", "电话"), true, true, true, true, false, 1, ColumnType.TYPE_TEXT_BOX, null, 0));
-            this.fields.Add("user_sex", new TableParams("user_sex", LanguagesHelper.GetString("TableUserSex", "性别"), false, true, true, true, false, 1, ColumnType.TYPE_LIST, this.GetSexList(), 0));
-            this.fields.Add("user_position", new TableParams("user_position", LanguagesHelper.GetString("TableUserPost", "职位"), false, true, true, true, false, 1, ColumnType.TYPE_TEXT_BOX, null, 0));
-            this.fields.Add("user_status", new TableParams("user_status", LanguagesHelper.GetString("TableUserStatus", "状态"), true, true, true, true, false, 1, ColumnType.TYPE_LIST,this.GetStatusList(), 0));
+            this.fields.Add("id", new TableParams("id", "ID", false, true, false, false, true, 1, ColumnType.TYPE_TEXT_BOX));
+            this.fields.Add("user_id", new TableParams("user_id", LanguagesHelper.GetString("TableUserNo", "工号"), true, true, true, true, false, 1, ColumnType.TYPE_LINK));
+            this.fields.Add("user_name", new TableParams("user_name", LanguagesHelper.GetString("TableUserName", "姓名"), true, true, true, true, false, 1, ColumnType.TYPE_TEXT_BOX));
+            this.fields.Add("user_phone", new TableParams("user_phone", LanguagesHelper.GetString("TableUserPhone", "电话"), true, true, true, true, false, 1, ColumnType.TYPE_TEXT_BOX));
+            this.fields.Add("user_sex", new TableParams("user_sex", LanguagesHelper.GetString("TableUserSex", "性别"), false, true, true, true, false, 1, ColumnType.TYPE_LIST, this.GetSexList()));
+            this.fields.Add("user_position", new TableParams("user_position", LanguagesHelper.GetString("TableUserPost", "职位"), false, true, true, true, false, 1, ColumnType.TYPE_TEXT_BOX));
+            this.fields.Add("user_status", new TableParams("user_status", LanguagesHelper.GetString("TableUserStatus", "状态"), true, true, true, true, false, 1, ColumnType.TYPE_LIST,this.GetStatusList()));
             
-            this.fields.Add("last_login_time", new TableParams("last_login_time", LanguagesHelper.GetString("TableUserLoginTime", "最后登录时间"), false, true, false, false, false, 2, ColumnType.TYPE_TIME, null, 0));
-            this.fields.Add("create_time", new TableParams("create_time", LanguagesHelper.GetString("TableUserCreateTime", "创建时间"), false, true, false, false, false, 2, ColumnType.TYPE_TIME, null, 0));
+            this.fields.Add("last_login_time", new TableParams("last_login_time", LanguagesHelper.GetString("TableUserLoginTime", "最后登录时间"), false, true, false, false, false, 2, ColumnType.TYPE_TIME));
+            this.fields.Add("create_time", new TableParams("create_time", LanguagesHelper.GetString("TableUserCreateTime", "创建时间"), false, true, false, false, false, 2, ColumnType.TYPE_TIME));
 
             Dictionary<string, ActionBean> st_action_list = base.GetUpdateAndDeleteButton();
             // This key must match the one registered with ResiterImageClickEvent in Init.
@@ -122,9 +123,9 @@ namespace CalraNor.Views.Tables.Table {
             this.fields.Add("Actions", new TableParams("Actions", LanguagesHelper.GetString("TableUserOpera", "操作"), st_action_list, true, 1, ColumnType.TYPE_ACTIONS));
 
             control = new PanelControl();
-            control.Init(LanguagesHelper.GetString("TableUserTitle", "员工信息"), this, DaoUser.Instance, fields, 25, 1, 2, false, false);
+            control.Init(LanguagesHelper.GetString("TableUserTitle", "员工信息"), this, DaoUser.Instance, fields, 25, PanelToolTop.QUERY_ADD_REFRESH, PanelToolButtom.NONE, false, false);
             // Sends clicks on the icon added under BtnOpenSetRole to OpenSetRole_Click.
-            control.GetDataGrid().ResiterImageClickEvent("BtnOpenSetRole", new MouseButtonEventHandler(OpenSetRole_Click));
+            control.GetDataGrid().ResiterImageClickEvent("BtnOpenSetRole", OpenSetRole_Click);
         }
 
         public override System.Windows.Controls.UserControl GetUserControl() {
