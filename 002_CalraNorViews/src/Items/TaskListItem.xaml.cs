@@ -1,6 +1,5 @@
 using CalraNor.Views.Panels;
 using CalraNor.Views.Common;
-using System;
 using System.Windows.Controls;
 using System.Windows.Input;
 

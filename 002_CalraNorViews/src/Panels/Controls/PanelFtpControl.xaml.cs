@@ -11,7 +11,6 @@ using System.Windows.Input;
 using CalraNor.Views.Common;
 using CalraNor.Views.Items;
 using CalraNor.Common.Log;
-using System.Windows.Media;
 
 namespace CalraNor.Views.Panels.Controls
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows;
-using System.Windows.Input;
 using CalraNor.Views.Common;
 using CalraNor.Views.Common.Beans;
 using CalraNor.Views.Common.Constants;
